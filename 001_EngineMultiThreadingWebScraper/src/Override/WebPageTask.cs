@@ -1,0 +1,62 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Web;
+
+using Engine.MultiThreading.Common;
+using Engine.MultiThreading.Storage;
+using Engine.MultiThreading.Web;
+using TALBELORPro.Addin.Common.Annotations;
+
+namespace Engine.MultiThreading.WebScraper.Override
+{
+    /// <summary>
+    /// Names the provider that LicenseManager.Validate consults for this type.
+    /// </summary>
+    [LicenseProvider(typeof(ScraperLicenseProvider))]
+    public class WebPageTask : Task, IPersistableEntity
+    {
+        #region Properties
+
+        /// <summary>
+        /// One flag shared by every WebPageTask instance, not set per task.
+        /// </summary>
+        private static bool _isDebug;
+
+        public static bool IsDebug
+        {
+            get { return _isDebug; }
+            set { _isDebug = value; }
+        } // End Property
+
+        #endregion End Properties
+
+        static WebPageTask()
+        {
+            // Runs once, before the first use of the type. If validation throws, the type
+            // initializer fails and every later use of WebPageTask throws
+            // TypeInitializationException.
+            LicenseManager.Validate(typeof(WebPageTask));
+        }
+
+                #region Methods
+
+        public override TaskStatusInfo PrepareStatusInfo()
+        {
+            return null;
+        }
+
+        public void MarkAsPersisted()
+        {
+        }
+
+        protected override void Disposing()
+        {
+        }
+
+        public override void Close()
+        {
+        }
+
+#endregion End Methods
+    } // End Class
+}

@@ -1,0 +1,32 @@
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+namespace Engine.MultiThreading.Common
+{
+	/// <summary>
+	/// Status of a task; subclasses can override Init to reset their own state as well.
+	/// </summary>
+	[LicenseProvider(typeof(AssemblyLicenseProvider))]
+	public class TaskStatusInfo
+	{
+		/// <summary>
+		/// Marks whether the task has run.
+		/// </summary>
+		public bool IsExecuted;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void Init()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+	public TaskStatusInfo()
+		{
+		}
+
+	static TaskStatusInfo()
+		{
+			LicenseManager.Validate(typeof(TaskStatusInfo));
+		}
+	}
+}
