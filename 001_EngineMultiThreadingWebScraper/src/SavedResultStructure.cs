@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using Engine.MultiThreading.Common.StringExtensions;
-using Engine.MultiThreading.Common.TaskShared;
+using static Engine.MultiThreading.Common.TaskShared;
 using Engine.MultiThreading.Common.Utilities;
 using Engine.MultiThreading.Common.XmlExtensions;
 using Engine.MultiThreading.Data.Entity;

@@ -15,7 +15,7 @@ using TALBELORPro.Addin.Common.Model.Abstract;
 using Engine.MultiThreading.WebScraper.Pending;
 using Engine.MultiThreading.Abstract;
 using Engine.MultiThreading.Common;
-using Engine.MultiThreading.Common.TaskShared;
+using static Engine.MultiThreading.Common.TaskShared;
 using Engine.MultiThreading.Web;
 using Engine.MultiThreading.Web.Model;
 using Engine.MultiThreading.Web.Abstract;

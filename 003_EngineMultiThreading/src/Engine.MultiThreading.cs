@@ -376,6 +376,20 @@ namespace Engine.MultiThreading
 		public SessionInfo()
 		{
 		}
+
+		public delegate void SessionSavingHandler(SessionInfo sessionInfo);
+
+		/// <summary>
+		/// Makes url absolute against the root page; an empty url answers "url_is_null".
+		/// </summary>
+		public static string Prepare(Uri root, string url)
+		{
+			if (string.IsNullOrWhiteSpace(url))
+			{
+				return "url_is_null";
+			}
+			return new Uri(root, url).ToString();
+		}
 	}
 
 	public class Task : IDisposable	{
@@ -444,16 +458,16 @@ namespace Engine.MultiThreading
 			}
 		}
 
-		public TaskStateEntity State
+		public TaskShared.TaskState State
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				if (data.Entity == null)
 				{
-					return default(TaskStateEntity);
+					return default(TaskShared.TaskState);
 				}
-				return (TaskStateEntity)((TaskInfo)data.Entity).State;
+				return (TaskShared.TaskState)Enum.Parse(typeof(TaskShared.TaskState), ((TaskInfo)data.Entity).State);
 			}
 		}
 
@@ -512,7 +526,7 @@ namespace Engine.MultiThreading
 				{
 					UniqueName = uniqueName,
 					CreatedDateTime = DateTime.Now,
-					State = TaskStateEntity.WaitingForSchedule.ToString(),
+					State = TaskShared.TaskState.WaitingForSchedule.ToString(),
 					AcquiredByTaskProcessor = EngineBehaviourManager.CurrentInternalFunctionality,
 					ParentUniqueName = parentUniqueName,
 					IsMainTask = false
@@ -523,8 +537,8 @@ namespace Engine.MultiThreading
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual TaskStatusInfo PrepareStatusInfo()
 		{
-			// The State getter casts this string back, so the stored text must match a
-			// TaskStateEntity value.
+			// The State getter parses this string back, so the stored text must match a
+			// TaskShared.TaskState name.
 			return new TaskStatusInfo
 			{
 				Status = ((TaskInfo)data.Entity).State,

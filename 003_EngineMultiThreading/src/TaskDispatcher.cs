@@ -95,6 +95,9 @@ namespace Engine.MultiThreading
         public event TaskDispatcher.PassToNextProcessorHandler OnPassToNextProcessor;
         public event TaskDispatcher.GetStatusInfoHandler OnGetStatusInfo;
 
+        public delegate void PassToNextProcessorHandler(Task task);
+        public delegate void GetStatusInfoHandler(Common.DispatcherStatusInfo statusInfo);
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public TaskDispatcher(Abstract.IProcessorContext processorContext)
         {

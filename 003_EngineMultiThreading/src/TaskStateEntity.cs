@@ -6,6 +6,10 @@ namespace Engine.MultiThreading
 {
 	public class TaskStateEntity : StateEntityTemplate<Task>
 	{
+		public TaskStateEntity(Task task) : base(task)
+		{
+		}
+
 		internal override void CreateNewState()
 		{
 			try

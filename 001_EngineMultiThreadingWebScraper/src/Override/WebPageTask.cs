@@ -38,6 +38,10 @@ namespace Engine.MultiThreading.WebScraper.Override
             LicenseManager.Validate(typeof(WebPageTask));
         }
 
+        public WebPageTask(string uniqueName, string parentUniqueName) : base(uniqueName, parentUniqueName)
+        {
+        }
+
                 #region Methods
 
         public override TaskStatusInfo PrepareStatusInfo()

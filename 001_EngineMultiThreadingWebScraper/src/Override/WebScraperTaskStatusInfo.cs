@@ -40,6 +40,37 @@ namespace Engine.MultiThreading.WebScraper.Override
         /// </summary>
         public Dictionary<string,List<HashAndValue>> ParsedData { get; private set; }
 
+        public string AnchorTag = "";
+        public string BackgroundImage = "";
+        public string Body = "";
+        public string ChangedData = "";
+        public string ChangedTypes = "";
+        public List<WebScraperTaskStatusInfo> Children;
+        public int Count = 0;
+        public List<string> Errors;
+        public DateTime EventDate;
+        public string Header = "";
+        public string ImgTag = "";
+        public string Head = "";
+        public bool IsLiveHandle = false;
+        public bool IsOK = false;
+        public string MetaDescription = "";
+        public string MetaKeywords = "";
+        public string MetaRedirectUrl = "";
+        public string MetaTitle = "";
+        public WebScraperTaskStatusInfo ParentInfo;
+        public long ParentObjectUniqueNumber = 0;
+        public string ParserGroupName = "";
+        public int ProceedProgress = 0;
+        public double ProgressSpeed = 0;
+        public List<string> Redirects;
+        public int RedirectsQty = 0;
+        public string ResponseError = "";
+        public string Scripts = "";
+        public string State = "";
+        public string StatusDescription = "";
+        public bool Success = false;
+
         static WebScraperTaskStatusInfo()
         {
             global::System.ComponentModel.LicenseManager.Validate(typeof(WebScraperTaskStatusInfo));

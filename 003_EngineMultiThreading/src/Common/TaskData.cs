@@ -8,12 +8,14 @@ namespace Engine.MultiThreading.Common
 	/// of the type fails if validation fails.
 	/// </summary>
 	[LicenseProvider(typeof(AssemblyLicenseProvider))]
-	public abstract class TaskData
+	public class TaskData
 	{
 		public bool IsRestoredFromStorage;
 
+		public object Entity;
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected TaskData()
+		public TaskData()
 		{
 		}
 

@@ -55,7 +55,16 @@ namespace Engine.MultiThreading.Common
 			None,
 			InputQueue,
 			ExecutionList,
-			OutputQueue
+			OutputQueue,
+			NotRelevant
+		}
+
+		/// <summary>
+		/// States of a task, stored in its TaskInfo by name.
+		/// </summary>
+		public enum TaskState
+		{
+			WaitingForSchedule
 		}
 
 		public enum TaskExecutorMode

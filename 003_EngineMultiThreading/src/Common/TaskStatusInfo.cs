@@ -14,6 +14,10 @@ namespace Engine.MultiThreading.Common
 		/// </summary>
 		public bool IsExecuted;
 
+		public string Status;
+
+		public string Message;
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void Init()
 		{

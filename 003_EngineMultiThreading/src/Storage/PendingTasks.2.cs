@@ -25,6 +25,11 @@ namespace Engine.MultiThreading.Storage
 
 		private bool isDisposed;
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public PendingTasks(string pathToFile, string sessionGuid) : base(pathToFile, sessionGuid)
+		{
+		}
+
 		/// <summary>
 		/// taskCreator is given each item as it is taken from the queue. neededItems caps how many
 		/// are requested.

@@ -1,0 +1,11 @@
+using System;
+
+namespace Engine.MultiThreading.WebScraper
+{
+    /// <summary>
+    /// One saved session file of a batch.
+    /// </summary>
+    public class BatchSession
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Engine.MultiThreading.WebScraper
+{
+    /// <summary>
+    /// Says which found e-mails are kept.
+    /// </summary>
+    public class EmailFilter
+    {
+    }
+}

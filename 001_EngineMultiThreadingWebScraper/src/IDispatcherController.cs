@@ -1,0 +1,11 @@
+using System;
+
+namespace Engine.MultiThreading.WebScraper
+{
+    /// <summary>
+    /// Runs the scraper's dispatcher.
+    /// </summary>
+    public interface IDispatcherController
+    {
+    }
+}

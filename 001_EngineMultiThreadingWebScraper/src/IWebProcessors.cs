@@ -1,0 +1,11 @@
+using System;
+
+namespace Engine.MultiThreading.WebScraper
+{
+    /// <summary>
+    /// The request, download and parse processors of a scraper run.
+    /// </summary>
+    public interface IWebProcessors
+    {
+    }
+}

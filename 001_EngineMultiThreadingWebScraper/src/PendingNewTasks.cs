@@ -1,0 +1,11 @@
+using System;
+
+namespace Engine.MultiThreading.WebScraper
+{
+    /// <summary>
+    /// URLs waiting to become tasks.
+    /// </summary>
+    public class PendingNewTasks
+    {
+    }
+}

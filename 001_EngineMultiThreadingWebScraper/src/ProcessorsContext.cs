@@ -1,0 +1,11 @@
+using System;
+
+namespace Engine.MultiThreading.WebScraper
+{
+    /// <summary>
+    /// The context the scraper hands to its processors.
+    /// </summary>
+    public class ProcessorsContext : Abstract.IProcessorContext
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Engine.MultiThreading.WebScraper
+{
+    /// <summary>
+    /// How a URL is requested.
+    /// </summary>
+    public class RequestInfo
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Engine.MultiThreading.Common;
+
+/// <summary>
+/// The licence check of the scraper's checked types, the same check as the engine's: a key is a
+/// &lt;Type.FullName&gt;.lic file beside the assembly, or a runtime key saved in the calling
+/// application. No key ships, so every checked type refuses on first use.
+/// </summary>
+public class ScraperLicenseProvider : AssemblyLicenseProvider
+{
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Engine.MultiThreading.WebScraper
+{
+    /// <summary>
+    /// The search engines of the search-engines file.
+    /// </summary>
+    public class SearchEngines
+    {
+    }
+}

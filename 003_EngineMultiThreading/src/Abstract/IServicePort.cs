@@ -1,0 +1,6 @@
+namespace Engine.MultiThreading.Abstract
+{
+	public interface IServicePort
+	{
+	}
+}

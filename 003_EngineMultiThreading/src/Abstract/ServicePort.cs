@@ -1,0 +1,6 @@
+namespace Engine.MultiThreading.Abstract
+{
+	internal class ServicePort : EngineMultiThreadingPort, IServicePort
+	{
+	}
+}
