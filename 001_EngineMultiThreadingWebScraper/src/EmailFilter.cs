@@ -7,5 +7,9 @@ namespace Engine.MultiThreading.WebScraper
     /// </summary>
     public class EmailFilter
     {
+        /// <summary>
+        /// A regular expression a found e-mail must match (case ignored); empty keeps every e-mail.
+        /// </summary>
+        public string Pattern;
     }
 }

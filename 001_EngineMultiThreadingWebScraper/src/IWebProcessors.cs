@@ -7,5 +7,8 @@ namespace Engine.MultiThreading.WebScraper
     /// </summary>
     public interface IWebProcessors
     {
+        TaskProcessor Requester { get; }
+        TaskProcessor Downloader { get; }
+        TaskProcessor Parser { get; }
     }
 }

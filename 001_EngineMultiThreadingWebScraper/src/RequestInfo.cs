@@ -7,5 +7,9 @@ namespace Engine.MultiThreading.WebScraper
     /// </summary>
     public class RequestInfo
     {
+        /// <summary>
+        /// The User-Agent header the request carries.
+        /// </summary>
+        public string UserAgent;
     }
 }

@@ -7,5 +7,10 @@ namespace Engine.MultiThreading.WebScraper
     /// </summary>
     public class UrlFilter
     {
+        /// <summary>
+        /// A regular expression a found or followed URL must match (case ignored); empty keeps every
+        /// URL.
+        /// </summary>
+        public string Pattern;
     }
 }

@@ -3,6 +3,8 @@ using System.IO;
 
 using System.Collections;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using System.Threading;
 
 using System.Web;
 using System.Windows.Forms;
@@ -15,6 +17,7 @@ using TALBELORPro.Addin.Common.Model.Abstract;
 using Engine.MultiThreading.WebScraper.Pending;
 using Engine.MultiThreading.Abstract;
 using Engine.MultiThreading.Common;
+using Engine.MultiThreading.Storage;
 using static Engine.MultiThreading.Common.TaskShared;
 using Engine.MultiThreading.Web;
 using Engine.MultiThreading.Web.Model;
@@ -25,6 +28,8 @@ using Engine.MultiThreading.WebScraper.IgnoreLinks;
 using Engine.MultiThreading.WebScraper.Override;
 using Engine.MultiThreading.WebScraper.RecentUrls;
 using Engine.MultiThreading.WebScraper.Search;
+using TALBELORPro.Addin.Common.Model;
+using Plugins;
 
 namespace Engine.MultiThreading.WebScraper
 {
@@ -127,6 +132,21 @@ namespace Engine.MultiThreading.WebScraper
         private long bytesDownloaded;
         private long bytesTransfered;
         private int receivedPages;
+        private SpeedSample speedSample;
+        private WebScraperDispatcherStatusInfo dispatcherStatusInfo;
+        /// <summary>
+        /// Links found per domain of the run.
+        /// </summary>
+        private Dictionary<string, int> domains;
+        private List<ParsedText> parsedTextTree;
+        private Dictionary<string, ResultsStorableDataTable> parsedDataTables;
+        private ResultsStorableDataTable foundUrlsTable;
+        private ResultsStorableDataTable badUrlsTable;
+        private IDispatcherStatusReceiver dispatcherStatusReceiver;
+        /// <summary>
+        /// Finds the links of a page, the ones the crawl follows.
+        /// </summary>
+        private static readonly ParsedText linkText = new ParsedText("Link", @"(?i)href\s*=\s*[""']?(?<value>[^""'\s>]+)", null);
         private string urlEmail;
         private string urlPhone;
         private EmailFilter emailFilter;
@@ -281,35 +301,163 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void Start(Action<bool> showHideWaiting)
         {
+            Properties.Settings userSettings = Properties.Settings.Default;
+            showHideWaiting(true);
+            try
+            {
+                if (BeforeStart != null)
+                    BeforeStart(this);
+                ContextSettings settings = Settings;
+                string sessionGuid = Convert.ToString(settings[Consts.SessionSettingNames.SessionGuid]);
+                isUseDefaultUserAgent = string.IsNullOrEmpty(Convert.ToString(settings[Consts.SessionSettingNames.UserAgent]));
+                // The user setting starts with a label in brackets, e.g. "[IE 11 Windows] Mozilla/5.0 ...".
+                userAgent = Regex.Replace(isUseDefaultUserAgent ? userSettings.UserAgent : Convert.ToString(settings[Consts.SessionSettingNames.UserAgent]), @"^\[.*?\]\s*", "");
+                urlGlobalToSpider = NormalizeUrl(Convert.ToString(settings[Consts.SessionSettingNames.StartUrl]));
+                urlDepth = SettingAsEnum<Consts.UrlDepth>(settings[Consts.SessionSettingNames.UrlDepth]);
+                urlDepthType = SettingAsEnum<Consts.UrlDepthType>(settings[Consts.SessionSettingNames.UrlDepthType]);
+                // OnePage keeps the start page only, DepthN follows links N levels deep.
+                urlDepthOrLevel = urlDepth == Consts.UrlDepth.Offsite ? int.MaxValue : Math.Max((int)urlDepth - 1, 0);
+                urlsLimit = Convert.ToBoolean(settings[Consts.SessionSettingNames.IsFixedNumberOfPages]) ? Convert.ToInt32(settings[Consts.SessionSettingNames.FixedNumberOfPages]) : 0;
+                isSearchEmail = Convert.ToBoolean(settings[Consts.SessionSettingNames.IsSearchEmail]);
+                isSearchUrl = Convert.ToBoolean(settings[Consts.SessionSettingNames.IsSearchUrl]);
+                isSearchDomain = Convert.ToBoolean(settings[Consts.SessionSettingNames.IsSearchDomain]);
+                isSearchMetaTag = Convert.ToBoolean(settings[Consts.SessionSettingNames.IsSearchMetaTag]);
+                isSearchPhone = Convert.ToBoolean(settings[Consts.SessionSettingNames.IsSearchPhone]);
+                isUseSearchEngines = Convert.ToBoolean(settings[Consts.SessionSettingNames.IsUseSearchEngines]);
+                isUseAddins = Convert.ToBoolean(settings[Consts.SessionSettingNames.IsUseAddins]);
+                keywordsForSearchEngines = Convert.ToString(settings[Consts.SessionSettingNames.KeywordsForSearchEngines]);
+                emailFilter = new EmailFilter { Pattern = Convert.ToString(settings[Consts.SessionSettingNames.EmailFilter]) };
+                faxPhoneFilter = new FaxPhoneFilter { Pattern = Convert.ToString(settings[Consts.SessionSettingNames.FaxPhoneFilter]), PhonePrefixes = userSettings.PhonePrefixes, FaxPrefixes = userSettings.FaxPrefixes, NumberLength = userSettings.PhoneFaxNumberLength };
+                urlFilterStringForFile = Convert.ToString(settings[Consts.SessionSettingNames.UrlFilter]);
+                urlFilter = new UrlFilter { Pattern = urlFilterStringForFile };
+                urlKeywordsToPassEmailFilters = GetUrlKeywordsToPassEmailFilters(urlFilterStringForFile, searchFilterEmailsAppeared1Time);
+
+                parsedTextTree = BuildParsedTextTree(isSearchEmail, emailFilter, faxPhoneFilter, urlFilter, isSearchUrl, isSearchDomain, isSearchMetaTag, isSearchPhone,
+                    Convert.ToBoolean(settings[Consts.SessionSettingNames.IsSearchFax]), Convert.ToBoolean(settings[Consts.SessionSettingNames.IsSearchProxy]),
+                    isSearchTextOnPageAddInResults, isUseSearchEngines, isUseAddins, keywordsForSearchEngines);
+                foundUrlsTable = CreateResultsTable(FoundURLsUniqueId, ServiceDataColumns.StandardColumnURL, "Redirected URL", "Title", "Level", "Referrer", "Size");
+                badUrlsTable = CreateResultsTable(BadURLsUniqueId, ServiceDataColumns.StandardColumnURL, "Referrer", "Error");
+                parsedDataTables = new Dictionary<string, ResultsStorableDataTable>();
+                List<ParsedText> parsedTexts = new List<ParsedText>(parsedTextTree);
+                for (int i = 0; i < parsedTexts.Count; i++)
+                {
+                    parsedTexts.AddRange(parsedTexts[i].Children);
+                    // A new kind of data gets its table id here, so the session keeps it.
+                    if (!ParsedDataUniqueIDs.ContainsKey(parsedTexts[i].Name))
+                        ParsedDataUniqueIDs[parsedTexts[i].Name] = Guid.NewGuid().ToString("N");
+                }
+                foreach (KeyValuePair<string, string> parsedData in ParsedDataUniqueIDs)
+                    parsedDataTables[parsedData.Key] = CreateResultsTable(parsedData.Value, ServiceDataColumns.StandardColumnURL, ServiceDataColumns.StandardColumnValue);
+
+                processorsContext = new ProcessorsContext
+                {
+                    Performance = new PerformanceSettings
+                    {
+                        ThreadsRequester = Math.Min(userSettings.CustomThreadsRequester, Consts.MaxThreadsRequester),
+                        ThreadsDownloader = Math.Min(userSettings.CustomThreadsDownloader, Consts.MaxThreadsDownloader),
+                        ThreadsParser = Math.Min(userSettings.CustomThreadsParser, Consts.MaxThreadsParser),
+                        DownloaderBufferSize = bufferSizeKb
+                    },
+                    Cache = cacheDatabase = new ScraperContext(Path.Combine(userSettings.FolderForDownloadedPages, sessionGuid)),
+                    TaskProcess = TaskProcess
+                };
+                dispatcherStatusInfo = new WebScraperDispatcherStatusInfo();
+                ResetStatistics();
+                WebDispatcher webDispatcher = new WebDispatcher(processorsContext, this, dispatcherStatusReceiver, dispatcherStatusInfo);
+                dispatcherController = webDispatcher;
+                webProcessors = webDispatcher;
+                pendingNewTasks = new PendingNewTasks(userSettings.StorageFolder, sessionGuid, ActiveSessionInfo);
+                pendingNewTasks.OnAddNewTaskData += PendingNew_OnAddNewTaskData;
+
+                if (isUseSearchEngines || isUseAddins)
+                {
+                    searchEngines = new SearchEngines(SearchEnginesFileForSession(sessionGuid), keywordsForSearchEngines);
+                    string activeAddin = Convert.ToString(settings[Consts.SessionSettingNames.ActiveAddin]);
+                    selectedAddin = null;
+                    foreach (CommonAddin addin in GetAvailableAddins())
+                        if (isUseAddins && addin.AddinName == activeAddin)
+                            selectedAddin = addin;
+                    searchEngineUrlEmitter = selectedAddin != null ? selectedAddin.UrlEmitter : searchEngines;
+                    searchEngineUrlEmitter.DefaultUrlEmitter = searchEngines;
+                    foreach (SearchEngineUrl searchEngineUrl in searchEngineUrlEmitter.EmitSearchEngineUrls())
+                        PushNewTask(searchEngineUrl.Url, new RequestInfo { UserAgent = userAgent }, null, null, true, null, 0, null, true);
+                }
+                else if (Convert.ToBoolean(settings[Consts.SessionSettingNames.IsUseUrlList]))
+                {
+                    foreach (string url in File.ReadAllLines(Convert.ToString(settings[Consts.SessionSettingNames.UrlListFile])))
+                        AddToPendingTasks(null, url.Trim());
+                }
+                else
+                    AddToPendingTasks(null, urlGlobalToSpider);
+                dispatcherController.Start();
+            }
+            finally
+            {
+                showHideWaiting(false);
+            }
         }
 
         public void Pause()
         {
+            dispatcherController.Pause();
         }
 
         public void Resume()
         {
+            dispatcherController.Resume();
         }
 
         public void Stop()
         {
+            dispatcherController.Stop();
         }
 
         public bool IsDone()
         {
-            return true;
+            return dispatcherController == null || dispatcherController.IsDone();
         }
 
+        /// <summary>
+        /// Loads the run's counters and the download speed since the last call into the status the
+        /// dispatcher reports.
+        /// </summary>
         public void LoadDispatcherStatusInfo()
         {
+            speedSample.EndSampleTime = DateTime.UtcNow;
+            speedSample.EndDownloadedSize = Interlocked.Read(ref bytesDownloaded);
+            if (speedSample.IsSampled)
+                dispatcherStatusInfo.Speed = speedSample.GetSpeedInBytesByPeriod();
+            speedSample.BeginSampleTime = speedSample.EndSampleTime;
+            speedSample.BeginDownloadedSize = speedSample.EndDownloadedSize;
+            speedSample.IsSampled = true;
+            dispatcherStatusInfo.BytesDownloaded = speedSample.EndDownloadedSize;
+            dispatcherStatusInfo.ReceivedPages = receivedPages;
         }
 
         public void AsyncCollectStatusInfo(object state, AsyncCallback asyncCallback)
         {
+            LoadDispatcherStatusInfo();
+            dispatcherController.AsyncCollectStatusInfo(state, asyncCallback);
         }
 
+        /// <summary>
+        /// Each processor leaves a task with its own status: requested pages go to the downloader,
+        /// downloaded ones to the parser, parsed ones are done.
+        /// </summary>
         public void TaskRoute(Task task)
         {
+            IWebPageData page = ((WebPageTask)task).Page;
+            if (task.LastException != null)
+                TaskError(task);
+            else if (page.Info.State == StatusKeys.RequestStatus)
+                webProcessors.Downloader.AddTask(task);
+            else if (page.Info.State == StatusKeys.DownloadedStatus)
+            {
+                AnalyzeDownloaderResult(page);
+                webProcessors.Parser.AddTask(task);
+            }
+            else
+                TaskCompleted(task);
         }
 
         public System.String GetXml()
@@ -321,12 +469,19 @@ namespace Engine.MultiThreading.WebScraper
         {
         }
 
+        /// <summary>
+        /// The URL starts a site of its own, like the start URL.
+        /// </summary>
         public void AddToPendingTasks(string refferer, string url)
         {
+            Uri uri;
+            if (Uri.TryCreate(url, UriKind.Absolute, out uri))
+                PushNewTask(url, new RequestInfo { UserAgent = userAgent }, refferer, AddorUpdateDomain(uri.Host), 0 < urlDepthOrLevel, null, 0, null, false);
         }
 
         public void AddToStopRightNowSites(string regexSite)
         {
+            processorsContext.AddStopRightNowSite(regexSite);
         }
 
         public static void CreateUserFolders()
@@ -361,7 +516,32 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public static System.Collections.Generic.List<ParsedText> BuildParsedTextTree(bool isSearchEmail, EmailFilter emailFilter, FaxPhoneFilter faxPhoneFilter, UrlFilter urlFilter, bool isSearchUrl, bool isSearchDomain, bool isSearchMetaTag, bool isSearchPhone, bool isSearchFax, bool isSearchProxy, bool isSearchTextOnPageAddInResults, bool isUseSearchEngines, bool isUseAddins, string keywordsForSearchEngines)
         {
-            List<ParsedText> parsedTextTreeList = null;
+            List<ParsedText> parsedTextTreeList = new List<ParsedText>();
+            if (isSearchEmail)
+                parsedTextTreeList.Add(new ParsedText(ParsedText.Email, @"[\w.%+-]+@[\w-]+(?:\.[\w-]+)*\.[A-Za-z]{2,}", emailFilter.Pattern));
+            // Domains are taken from the URLs found, or from the page when URLs are not searched.
+            ParsedText domain = new ParsedText(ParsedText.Domain, @"(?i)https?://(?:www\.)?(?<value>[\w.-]+)", null);
+            if (isSearchUrl)
+            {
+                ParsedText url = new ParsedText(ParsedText.Url, @"(?i)https?://[^\s""'<>()]+", urlFilter.Pattern);
+                if (isSearchDomain)
+                    url.Children.Add(domain);
+                parsedTextTreeList.Add(url);
+            }
+            else if (isSearchDomain)
+                parsedTextTreeList.Add(domain);
+            if (isSearchMetaTag)
+                parsedTextTreeList.Add(new ParsedText(ParsedText.MetaTag, @"(?i)<meta\s+name\s*=\s*[""'](?:title|description|keywords)[""']\s+content\s*=\s*[""'](?<value>[^""']*)", null));
+            if (isSearchPhone)
+                parsedTextTreeList.Add(new ParsedText(ParsedText.Phone, faxPhoneFilter.GetNumberPattern(faxPhoneFilter.PhonePrefixes), faxPhoneFilter.Pattern));
+            if (isSearchFax)
+                parsedTextTreeList.Add(new ParsedText(ParsedText.Fax, faxPhoneFilter.GetNumberPattern(faxPhoneFilter.FaxPrefixes), faxPhoneFilter.Pattern));
+            if (isSearchProxy)
+                parsedTextTreeList.Add(new ParsedText(ParsedText.Proxy, @"\b(?:\d{1,3}\.){3}\d{1,3}:\d{2,5}\b", null));
+            // The keywords of a search engine or add-in run, found in the pages it reaches.
+            string[] keywords = (keywordsForSearchEngines ?? string.Empty).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            if (isSearchTextOnPageAddInResults && (isUseSearchEngines || isUseAddins) && keywords.Length > 0)
+                parsedTextTreeList.Add(new ParsedText(ParsedText.TextOnPage, @"(?i)\b(?:" + string.Join("|", Array.ConvertAll(keywords, keyword => Regex.Escape(keyword.Trim()))) + @")\b", null));
 
             return parsedTextTreeList;
         }
@@ -371,63 +551,187 @@ namespace Engine.MultiThreading.WebScraper
             return null;
         }
 
+        /// <summary>
+        /// A URL joined the session's pending queue: it becomes a task now if a request thread is
+        /// free.
+        /// </summary>
         private void PendingNew_OnAddNewTaskData(SessionInfo sessionInfo)
         {
+            OnDispatcherCompletedTask(processorsContext.Performance.ThreadsRequester - GetActiveTasksCount());
         }
 
+        /// <summary>
+        /// The comma-separated words of the URL filter: a page whose URL holds one of them passes
+        /// the filters whatever their patterns say. Only when e-mails seen once are kept.
+        /// </summary>
         private static List<string> GetUrlKeywordsToPassEmailFilters(string urlFilterStringForFile, bool searchFilterEmailsAppeared1Time)
         {
-            List<string> listKeywords = null;
+            List<string> listKeywords = new List<string>();
+            if (searchFilterEmailsAppeared1Time)
+                foreach (string keyword in urlFilterStringForFile.Split(','))
+                    if (keyword.Trim().Length > 0)
+                        listKeywords.Add(keyword.Trim());
 
             return listKeywords;
         }
 
         private void TaskError(Task task)
         {
+            WebScraperTaskStatusInfo info = ((WebPageTask)task).Page.Info;
+            BadUrlInfo badUrlInfo = new BadUrlInfo
+            {
+                OriginalUrl = info.Url,
+                ReferrerUrl = info.ReferrerUrl,
+                ErrorMessage = task.LastException.Message,
+                TaskUniqueName = info.TaskUniqueName,
+                ParentTaskUniqueName = info.ParentTaskUniqueName,
+                DownloadedSize = info.DownloadedSize,
+                UrlSize = info.UrlSize
+            };
+            badUrlsTable.AddItem(badUrlInfo.OriginalUrl, null, new List<string> { badUrlInfo.OriginalUrl, badUrlInfo.ReferrerUrl, badUrlInfo.ErrorMessage });
+            dispatcherStatusInfo.BadUrls++;
+            TaskCompleted(task);
         }
 
+        /// <summary>
+        /// The parse processor's work on a downloaded page: its data is searched and stored, and its
+        /// links become new tasks while the depth allows.
+        /// </summary>
         private void TaskProcess(Task task)
         {
+            IWebPageData page = ((WebPageTask)task).Page;
+            if (!page.Data.IsSearchEngineUrl)
+                SearchAndStoreDownloadedResults(task, page.Info.Url, dispatcherStatusInfo);
+            if (!page.Data.IsFollowed)
+                return;
+            Uri pageUri = new Uri(page.Info.RedirectedUrl);
+            foreach (HashAndValue link in linkText.Search(page.Info.Body))
+            {
+                Uri uri;
+                string updatedUrl;
+                if (!Uri.TryCreate(pageUri, link.Value, out uri))
+                    continue;
+                // The links of a result page start new sites.
+                if (page.Data.IsSearchEngineUrl)
+                {
+                    if (searchEngineUrlEmitter.IsValidHyperLinkFromSearchEngineResultPage(new AddinHyperLink(page.Info.Url, true, false, uri.ToString(), 0), out updatedUrl))
+                        AddToPendingTasks(page.Info.Url, updatedUrl);
+                }
+                else if (urlDepth == Consts.UrlDepth.Offsite || AddorUpdateDomain(uri.Host) == page.Data.UrlHost)
+                    PushNewTask(uri.ToString(), page.Data.RequestInfo, page.Info.Url, page.Data.UrlHost, page.Data.Level + 1 < urlDepthOrLevel, task.UniqueName, page.Data.Level + 1, page.Data.SearchKeyword, false);
+            }
         }
 
+        /// <summary>
+        /// Counts a link to the domain of the host and gives the domain: the host without "www.".
+        /// </summary>
         private string AddorUpdateDomain(string urlHost)
         {
-            return null;
+            string domain = urlHost.ToLowerInvariant();
+            if (domain.StartsWith("www."))
+                domain = domain.Substring(4);
+            lock (domains)
+            {
+                int links;
+                domains.TryGetValue(domain, out links);
+                domains[domain] = links + 1;
+            }
+            return domain;
         }
 
+        /// <summary>
+        /// The task leaves the run: pending URLs take its place.
+        /// </summary>
         private void TaskCompleted(Task task)
         {
+            ((WebPageTask)task).Page.Info.State = StatusKeys.DoneStatus;
+            dispatcherController.DecCurrentTasksCount();
+            OnDispatcherCompletedTask(processorsContext.Performance.ThreadsRequester - GetActiveTasksCount());
+            task.Dispose();
         }
 
         private void SearchAndStoreDownloadedResults(Task task, string url, WebScraperDispatcherStatusInfo context)
         {
+            WebScraperTaskStatusInfo info = ((WebPageTask)task).Page.Info;
+            foreach (ParsedText parsedText in parsedTextTree)
+            {
+                info.ParsedData[parsedText.Name] = parsedText.Search(info.Body);
+                SearchParsedTextResults(parsedText, info);
+            }
+            Action<ParsedText> store = null;
+            store = parsedText =>
+            {
+                info.ParserGroupName = parsedText.Name;
+                foreach (HashAndValue found in info.ParsedData[parsedText.Name])
+                    SaveFoundResult(url, found.Value, parsedText.IsUnique, context, info);
+                parsedText.Children.ForEach(store);
+            };
+            parsedTextTree.ForEach(store);
         }
 
+        /// <summary>
+        /// Each child of the node searches every value the node found.
+        /// </summary>
         private void SearchParsedTextResults(ParsedText parent, WebScraperTaskStatusInfo context)
         {
+            foreach (ParsedText child in parent.Children)
+            {
+                List<HashAndValue> found = new List<HashAndValue>();
+                foreach (HashAndValue value in context.ParsedData[parent.Name])
+                    found.AddRange(child.Search(value.Value));
+                context.ParsedData[child.Name] = found;
+                SearchParsedTextResults(child, context);
+            }
         }
 
+        /// <summary>
+        /// threadNumber request threads are free: as many pending URLs become tasks.
+        /// </summary>
         private void OnDispatcherCompletedTask(int threadNumber)
         {
+            pendingNewTasks.GetItems(threadNumber, PushNewTask);
         }
 
+        /// <summary>
+        /// A web URL that passes the URL filter and, by the depth type, lies below the start URL
+        /// (Positive) or above it (Negative).
+        /// </summary>
         private bool IsUrlAllowed(string url)
         {
-            return true;
+            if (!url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
+                return false;
+            if (urlDepthType == Consts.UrlDepthType.Positive && !url.StartsWith(urlGlobalToSpider, StringComparison.OrdinalIgnoreCase))
+                return false;
+            if (urlDepthType == Consts.UrlDepthType.Negative && !urlGlobalToSpider.StartsWith(url, StringComparison.OrdinalIgnoreCase))
+                return false;
+            return IsMatchFilter(url, url, urlFilter.Pattern, isUseUrlRegExpAsExclude);
         }
 
+        /// <summary>
+        /// Without its fragment and closing slash, so one page has one URL.
+        /// </summary>
         private static string NormalizeUrl(string url)
         {
-            return null;
+            int fragment = url.IndexOf('#');
+            return (fragment < 0 ? url : url.Substring(0, fragment)).Trim().TrimEnd('/');
         }
 
         private int GetActiveTasksCount()
         {
-            return 0;
+            return TaskDispatcher.CurrentTasksCount;
         }
 
         private void ResetStatistics()
         {
+            bytesDownloaded = 0;
+            bytesTransfered = 0;
+            receivedPages = 0;
+            countNewTaskPushed = 0;
+            urlsFromQueue = new Dictionary<string, int>();
+            domains = new Dictionary<string, int>();
+            speedSample = new SpeedSample();
+            speedSample.Init();
+            dispatcherStatusInfo.Init();
         }
 
         /// <summary>
@@ -436,30 +740,117 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         private bool PushNewTask(string url, RequestInfo requestInfo, string refferer, string urlHost, bool isFollowed, string taskId, int level, string searchKeyword, bool isSearchEngineUrl)
         {
+            url = NormalizeUrl(url);
+            if (!isSearchEngineUrl && !IsUrlAllowed(url))
+                return false;
+            lock (urlsFromQueue)
+            {
+                if (urlsFromQueue.ContainsKey(url) || (urlsLimit > 0 && countNewTaskPushed >= urlsLimit))
+                    return false;
+                urlsFromQueue.Add(url, level);
+                countNewTaskPushed++;
+            }
+            pendingNewTasks.Add(new NewTaskData { Url = url, RequestInfo = requestInfo, Refferer = refferer, UrlHost = urlHost, IsFollowed = isFollowed, TaskId = taskId, Level = level, SearchKeyword = searchKeyword, IsSearchEngineUrl = isSearchEngineUrl });
             return true;
         }
 
         private bool PushNewTask(NewTaskData newTaskData)
         {
+            WebPageTask task = new WebPageTask(EngineUtils.GenerateUniqueName(), newTaskData.TaskId);
+            task.Page = new WebPageData(newTaskData, new WebScraperTaskStatusInfo
+            {
+                Url = newTaskData.Url,
+                ReferrerUrl = newTaskData.Refferer ?? string.Empty,
+                Level = newTaskData.Level,
+                TaskUniqueName = task.UniqueName,
+                ParentTaskUniqueName = task.ParentUniqueName
+            });
+            dispatcherController.IncCurrentTasksCount();
+            webProcessors.Requester.AddTask(task);
             return true;
         }
 
+        /// <summary>
+        /// Whether the text matches the pattern (case ignored), or does not when isExclude. An
+        /// empty pattern, or a URL holding one of the pass keywords, always matches.
+        /// </summary>
         private bool IsMatchFilter(string text, string url, string pattern, bool isExclude)
         {
-            return true;
+            foreach (string keyword in urlKeywordsToPassEmailFilters)
+                if (url.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0)
+                    return true;
+            return string.IsNullOrEmpty(pattern) || Regex.IsMatch(text, pattern, RegexOptions.IgnoreCase) != isExclude;
         }
 
+        /// <summary>
+        /// Stores the value in the table of its kind (context.ParserGroupName), under the page's row
+        /// of the found URLs. A unique value is stored once per run, others once per page; false
+        /// when it was there already.
+        /// </summary>
         private bool SaveFoundResult(string url, string value, bool isUnique, WebScraperDispatcherStatusInfo dispatcherStatusInfo, WebScraperTaskStatusInfo context)
         {
+            ResultsStorableDataTable table = parsedDataTables[context.ParserGroupName];
+            lock (table)
+            {
+                int itemsCount = table.ItemsCount;
+                table.AddItem(isUnique ? value : url + " " + value, context.ParentObjectUniqueNumber.ToString(), new List<string> { url, value });
+                if (table.ItemsCount == itemsCount)
+                    return false;
+            }
+            Interlocked.Increment(ref dispatcherStatusInfo.FoundResults);
             return true;
         }
 
+        /// <summary>
+        /// A downloaded page is a found URL: counted, and kept in the found URLs with a NewUrlInfo.
+        /// </summary>
         private void AnalyzeDownloaderResult(IWebPageData webPageData)
         {
+            WebScraperTaskStatusInfo info = webPageData.Info;
+            Interlocked.Add(ref bytesDownloaded, info.DownloadedSize);
+            Interlocked.Increment(ref receivedPages);
+            NewUrlInfo newUrlInfo = new NewUrlInfo(info.TaskUniqueName, info.Url, info.RedirectedUrl, info.Title, info.Level)
+            {
+                ReferrerUrl = info.ReferrerUrl,
+                DownloadedSize = info.DownloadedSize,
+                UrlSize = info.UrlSize,
+                PageBodyFileName = info.BodyFileName
+            };
+            info.ParentObjectUniqueNumber = foundUrlsTable.AddItem(newUrlInfo.OriginalUrl, null, new List<string> { newUrlInfo.OriginalUrl, newUrlInfo.RedirectedUrl, newUrlInfo.Title, newUrlInfo.Level.ToString(), newUrlInfo.ReferrerUrl, newUrlInfo.DownloadedSize.ToString() });
+        }
+
+        private ResultsStorableDataTable CreateResultsTable(string uniqueId, params string[] columns)
+        {
+            ResultsStorableDataTable table = new ResultsStorableDataTable { ListUniqueID = uniqueId };
+            table.Init();
+            foreach (string column in columns)
+                table.AddColumn(column, column);
+            return table;
+        }
+
+        /// <summary>
+        /// A setting stored as an enum's name or number; the enum's zero value when unset.
+        /// </summary>
+        private static T SettingAsEnum<T>(object value) where T : struct
+        {
+            T result;
+            Enum.TryParse(Convert.ToString(value), out result);
+            return result;
         }
 
         public void Dispose()
         {
+            if (dispatcherController != null)
+                dispatcherController.Dispose();
+            if (pendingNewTasks != null)
+                pendingNewTasks.Dispose();
+            if (parsedDataTables != null)
+                foreach (ResultsStorableDataTable table in parsedDataTables.Values)
+                    table.Dispose();
+            if (foundUrlsTable != null)
+                foundUrlsTable.Dispose();
+            if (badUrlsTable != null)
+                badUrlsTable.Dispose();
         }
     }
 }

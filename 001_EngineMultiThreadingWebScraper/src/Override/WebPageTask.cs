@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.IO;
 using System.Windows.Forms;
 using System.Web;
 
@@ -28,6 +29,11 @@ namespace Engine.MultiThreading.WebScraper.Override
             set { _isDebug = value; }
         } // End Property
 
+        /// <summary>
+        /// The page this task requests, downloads and parses.
+        /// </summary>
+        public IWebPageData Page;
+
         #endregion End Properties
 
         static WebPageTask()
@@ -46,19 +52,28 @@ namespace Engine.MultiThreading.WebScraper.Override
 
         public override TaskStatusInfo PrepareStatusInfo()
         {
-            return null;
+            WebScraperTaskStatusInfo statusInfo = (WebScraperTaskStatusInfo)Page.Info.Clone();
+            statusInfo.Status = statusInfo.State;
+            return statusInfo;
         }
 
         public void MarkAsPersisted()
         {
+            // Once stored, the task's data is what a continued session restores.
+            data.IsRestoredFromStorage = true;
         }
 
         protected override void Disposing()
         {
+            Close();
+            if (!EngineGlobal.Behaviour.ShouldNonDeleteBodyFile && File.Exists(Page.Info.BodyFileName))
+                File.Delete(Page.Info.BodyFileName);
         }
 
         public override void Close()
         {
+            if (Page.Response != null)
+                Page.Response.Close();
         }
 
 #endregion End Methods

@@ -78,7 +78,7 @@ namespace Engine.MultiThreading.WebScraper.Override
 
         public WebScraperTaskStatusInfo()
         {
-
+            ParsedData = new Dictionary<string, List<HashAndValue>>();
         }
         /// <summary>
         /// Deliberately empty. The fields keep their declared defaults and nothing is reset.
