@@ -36,22 +36,22 @@ namespace Engine.MultiThreading.AppLicensingServiceReference
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Register(string Application, string Version, string License, string UserInfo)
         {
-            return default(string);
+            return base.Channel.Register(Application, Version, License, UserInfo);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Validate(string LicenseHash)
         {
-            return default(string);
+            return base.Channel.Validate(LicenseHash);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Block(string LicenseHash)
         {
-            return default(string);
+            return base.Channel.Block(LicenseHash);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public string Activate(string LicenseHash)
         {
-            return default(string);
+            return base.Channel.Activate(LicenseHash);
         }
     }
 }
