@@ -23,7 +23,7 @@ namespace Engine.MultiThreading.Abstract
 		{
 			get
 			{
-				return null;
+				return supportedTypes;
 			}
 		}
 		#endregion Internal Static Properties

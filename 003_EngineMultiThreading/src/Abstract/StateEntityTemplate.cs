@@ -50,10 +50,13 @@ namespace Engine.MultiThreading.Abstract
 		{
 			get
 			{
-				return default(T);
+				// Once the entity object has been collected, this reads as default(T).
+				object entityObject = weakReferenceToEntityObject.Target;
+				return entityObject == null ? default(T) : (T)entityObject;
 			}
 			set
 			{
+				weakReferenceToEntityObject.Target = value;
 			}
 		}
 
@@ -61,7 +64,7 @@ namespace Engine.MultiThreading.Abstract
 		{
 			get
 			{
-				return null;
+				return storageEntity;
 			}
 		}
 		#endregion Internal Properties
@@ -72,6 +75,8 @@ namespace Engine.MultiThreading.Abstract
 		/// </summary>
 		internal StateEntityTemplate(T enitityObject)
 		{
+			weakReferenceToEntityObject = new WeakReference(enitityObject);
+			storageEntity = new StorageEntity();
 		}
 		#endregion Constructors
 	}

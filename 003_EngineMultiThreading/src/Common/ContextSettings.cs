@@ -22,20 +22,25 @@ namespace Engine.MultiThreading.Common
 		{
 			get
 			{
-				return null;
+				// An absent name reads as null.
+				object value;
+				dictionary.TryGetValue(name, out value);
+				return value;
 			}
 			set
 			{
+				dictionary[name] = value;
 			}
 		}
 
 		public bool Contains(string settingName)
 		{
-			return true;
+			return dictionary.ContainsKey(settingName);
 		}
 
 		public void Clear()
 		{
+			dictionary.Clear();
 		}
 
 		/// <summary>
@@ -43,6 +48,11 @@ namespace Engine.MultiThreading.Common
 		/// </summary>
 		public void ImportSettings(ContextSettings sourceSettings)
 		{
+			// An entry of the source replaces one of the same name here.
+			foreach (KeyValuePair<string, object> setting in sourceSettings.dictionary)
+			{
+				dictionary[setting.Key] = setting.Value;
+			}
 		}
 
 		#region IEnumerable<KeyValuePair<String,Object>> Members
@@ -53,7 +63,7 @@ namespace Engine.MultiThreading.Common
 		/// </summary>
 		IEnumerator<KeyValuePair<string, object>> IEnumerable<KeyValuePair<string, object>>.GetEnumerator()
 		{
-			return null;
+			return dictionary.GetEnumerator();
 		}
 
 		#endregion IEnumerable<KeyValuePair<String,Object>> Members
@@ -62,7 +72,7 @@ namespace Engine.MultiThreading.Common
 
 		System.Collections.IEnumerator IEnumerable.GetEnumerator()
 		{
-			return null;
+			return dictionary.GetEnumerator();
 		}
 
 		#endregion IEnumerable Members

@@ -23,13 +23,20 @@ namespace Engine.MultiThreading.Common
         /// </summary>
         public virtual void Init()
         {
+            TaskStatusInfoList = new List<TaskStatusInfo>();
         }
 
         #region ICloneable Members
 
         public virtual object Clone()
         {
-            return null;
+            // The copy gets a list of its own, holding the same items.
+            DispatcherStatusInfo clone = (DispatcherStatusInfo)MemberwiseClone();
+            if (taskStatusInfoList != null)
+            {
+                clone.TaskStatusInfoList = new List<TaskStatusInfo>(taskStatusInfoList);
+            }
+            return clone;
         }
 
         #endregion
@@ -108,6 +115,11 @@ namespace Engine.MultiThreading.Common
 
         public void Dispose()
         {
+            if (taskStatusInfoList != null)
+            {
+                taskStatusInfoList.Clear();
+                TaskStatusInfoList = null;
+            }
         }
 
         #endregion

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.CompilerServices;
 
 namespace Engine.MultiThreading.Storage
@@ -29,6 +30,10 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void CheckName(string name)
 		{
+			if (name == KeyColumnName || name == ParentItemIndexColumnName || name == DefaultColumnName || name == StandardColumnURL || name == StandardColumnPosition)
+			{
+				throw new ArgumentException("The column name '" + name + "' is reserved.", "name");
+			}
 		}
 	}
 }
