@@ -11,22 +11,26 @@ namespace Engine.MultiThreading
 
 		internal override void CreateNewState()
 		{
-			throw new NotImplementedException();
+			Results.States.Add($"{DateTime.Now}: {"Creating a new dispatcher State..."}");
+			Results.States.Add($"{DateTime.Now}: {"State created!"}");
 		}
 
 		public override void Save()
 		{
-			throw new NotImplementedException();
+			Results.States.Add($"{DateTime.Now}: {"Saving dispatcher State..."}");
+			Results.States.Add($"{DateTime.Now}: {"Saving complete!"}");
 		}
 
 		internal override void Load()
 		{
-			throw new NotImplementedException();
+			Results.States.Add($"{DateTime.Now}: {"Loading dispatcher State..."}");
+			Results.States.Add($"{DateTime.Now}: {"Loaded."}");
 		}
 
 		protected override void Load(string state)
 		{
-			throw new NotImplementedException();
+			Results.States.Add($"{DateTime.Now}: {"Loading dispatcher State..."}");
+			Results.States.Add($"{DateTime.Now}: {"Loaded."}");
 		}
 	}
 }

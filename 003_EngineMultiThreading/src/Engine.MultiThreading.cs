@@ -605,6 +605,7 @@ namespace Engine.MultiThreading
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void Close()
 		{
+			Dispose();
 		}
 	}
 }

@@ -38,12 +38,15 @@ namespace Engine.MultiThreading.Common
 
 		private static string logDirectory;
 
+		/// <summary>
+		/// The application's folder, where the log file is written.
+		/// </summary>
 		public static string CurrentDirectory
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return AppDomain.CurrentDomain.BaseDirectory;
 			}
 		}
 
@@ -86,21 +89,48 @@ namespace Engine.MultiThreading.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Init()
 		{
+			lock (syncRoot)
+			{
+				if (isInitialized)
+				{
+					return;
+				}
+				// The file is named after AppName, or "MTLog" while AppName is empty, and grows
+				// from run to run.
+				logDirectory = CurrentDirectory;
+				logFileName = Path.Combine(logDirectory, (string.IsNullOrEmpty(AppName) ? "MTLog" : AppName) + ".log");
+				logStream = new FileStream(logFileName, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
+				isInitialized = true;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Message(string message)
 		{
+			Write(string.Format("{0:yyyy-MM-dd HH:mm:ss.fff} [{1}] {2}", DateTime.Now, Environment.CurrentManagedThreadId, message));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Exception(Exception ex)
 		{
+			Message(ex.ToString());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void Write(string text)
 		{
+			if (!isEnabled)
+			{
+				return;
+			}
+			lock (syncRoot)
+			{
+				buffer.AppendLine(text);
+				if (buffer.Length >= bufferLimit)
+				{
+					Flush();
+				}
+			}
 		}
 
 		/// <summary>
@@ -109,23 +139,49 @@ namespace Engine.MultiThreading.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string BlockBegin()
 		{
-			return null;
+			// Each writes its framing line and gives it back to the caller.
+			string text = "----- block begin -----";
+			Message(text);
+			return text;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string BlockEnd()
 		{
-			return null;
+			string text = "----- block end -----";
+			Message(text);
+			return text;
 		}
 
+		/// <summary>
+		/// Called under syncRoot; opens the log file on first need.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static void Flush()
 		{
+			if (!isInitialized)
+			{
+				Init();
+			}
+			byte[] bytes = Encoding.UTF8.GetBytes(buffer.ToString());
+			logStream.Write(bytes, 0, bytes.Length);
+			logStream.Flush();
+			buffer.Clear();
 		}
 
+		/// <summary>
+		/// Writes what is buffered and closes the file; a later line opens it again.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void Close()
 		{
+			lock (syncRoot)
+			{
+				Flush();
+				logStream.Close();
+				logStream = null;
+				isInitialized = false;
+			}
 		}
 	}
 }

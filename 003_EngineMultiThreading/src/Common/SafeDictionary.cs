@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 namespace Engine.MultiThreading.Common
 {
@@ -25,39 +26,54 @@ namespace Engine.MultiThreading.Common
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return dictionary;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SafeAdd(string key, T value)
 		{
+			lock (syncRoot)
+			{
+				dictionary.Add(key, value);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int SafeCount()
 		{
-			return 0;
+			lock (syncRoot)
+			{
+				return dictionary.Count;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SafeClear()
 		{
+			lock (syncRoot)
+			{
+				dictionary.Clear();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Lock()
 		{
+			Monitor.Enter(syncRoot);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UnLock()
 		{
+			Monitor.Exit(syncRoot);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 	public SafeDictionary()
 		{
+			dictionary = new Dictionary<string, T>();
+			syncRoot = new object();
 		}
 
 	static SafeDictionary()

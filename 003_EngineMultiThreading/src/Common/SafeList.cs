@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 namespace Engine.MultiThreading.Common
 {
@@ -30,24 +31,35 @@ namespace Engine.MultiThreading.Common
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return list;
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SafeAdd(T task)
 		{
+			lock (syncRoot)
+			{
+				list.Add(task);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int SafeCount()
 		{
-			return 0;
+			lock (syncRoot)
+			{
+				return list.Count;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SafeClear()
 		{
+			lock (syncRoot)
+			{
+				list.Clear();
+			}
 		}
 
 		/// <summary>
@@ -56,31 +68,42 @@ namespace Engine.MultiThreading.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Lock()
 		{
+			Monitor.Enter(syncRoot);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UnLock()
 		{
+			Monitor.Exit(syncRoot);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				SafeClear();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Close()
 		{
+			Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 	public SafeList()
 		{
+			list = new List<T>();
+			syncRoot = new object();
 		}
 
 	static SafeList()

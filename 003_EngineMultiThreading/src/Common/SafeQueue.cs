@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 namespace Engine.MultiThreading.Common
 {
@@ -62,7 +63,7 @@ namespace Engine.MultiThreading.Common
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return queue;
 			}
 		}
 
@@ -71,11 +72,12 @@ namespace Engine.MultiThreading.Common
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return 0;
+				return persistedItemsCounter;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				persistedItemsCounter = value;
 			}
 		}
 
@@ -84,11 +86,18 @@ namespace Engine.MultiThreading.Common
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return 0;
+				lock (syncRoot)
+				{
+					return persistedItemsCounter;
+				}
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				lock (syncRoot)
+				{
+					persistedItemsCounter = value;
+				}
 			}
 		}
 
@@ -97,27 +106,68 @@ namespace Engine.MultiThreading.Common
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				lock (askSyncRoot)
+				{
+					askForPendingItems += value;
+				}
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				lock (askSyncRoot)
+				{
+					askForPendingItems -= value;
+				}
 			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SafeEnqueue(T task)
 		{
+			lock (syncRoot)
+			{
+				queue.Enqueue(task);
+			}
 		}
 
+		/// <summary>
+		/// Gives default(T) when the queue is empty. While persisted items wait and fewer than
+		/// askBatchSize items are left in memory, it asks for the next batch of them.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public T SafeDequeue()
 		{
-			return default(T);
+			T item = default(T);
+			bool isRunningLow;
+			lock (syncRoot)
+			{
+				if (InternalCount() > 0)
+				{
+					item = queue.Dequeue();
+				}
+				isRunningLow = persistedItemsCounter > 0 && InternalCount() < askBatchSize;
+			}
+			if (isRunningLow)
+			{
+				DoAskForPendingItems();
+			}
+			return item;
 		}
 
+		/// <summary>
+		/// Asks the subscribers for up to QUEUE_PERSISTED_READ_LIMIT persisted items; they enqueue
+		/// them and lower the persisted count by as many.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void DoAskForPendingItems()
 		{
+			lock (askSyncRoot)
+			{
+				if (askForPendingItems != null)
+				{
+					askForPendingItems(QUEUE_PERSISTED_READ_LIMIT);
+				}
+			}
 		}
 
 		/// <summary>
@@ -126,55 +176,82 @@ namespace Engine.MultiThreading.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int SafeCountWithoutPersisted()
 		{
-			return 0;
+			lock (syncRoot)
+			{
+				return InternalCount();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int SafeTotalCount()
 		{
-			return 0;
+			lock (syncRoot)
+			{
+				return InternalCount() + persistedItemsCounter;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private int InternalCount()
 		{
-			return 0;
+			return queue.Count;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SafeClear()
 		{
+			lock (syncRoot)
+			{
+				queue.Clear();
+				persistedItemsCounter = 0;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int SafeIncPersistedItemsCounter()
 		{
-			return 0;
+			lock (syncRoot)
+			{
+				return ++persistedItemsCounter;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Lock()
 		{
+			Monitor.Enter(syncRoot);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UnLock()
 		{
+			Monitor.Exit(syncRoot);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			SafeClear();
+			lock (askSyncRoot)
+			{
+				askForPendingItems = null;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Close()
 		{
+			Dispose();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 	public SafeQueue()
 		{
+			queue = new Queue<T>();
+			syncRoot = new object();
+			askSyncRoot = new object();
+			QUEUE_PERSISTED_READ_LIMIT = PerformanceConsts.QUEUE_PERSISTED_READ_LIMIT;
+			QUEUE_LIMIT = PerformanceConsts.QUEUE_LIMIT;
 		}
 
 	static SafeQueue()

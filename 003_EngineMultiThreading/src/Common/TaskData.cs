@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
+using System.Xml.Serialization;
 
 namespace Engine.MultiThreading.Common
 {
@@ -12,6 +13,10 @@ namespace Engine.MultiThreading.Common
 	{
 		public bool IsRestoredFromStorage;
 
+		/// <summary>
+		/// Holds the task's TaskInfo; the attribute lets the XML serializer write it.
+		/// </summary>
+		[XmlElement(typeof(TaskInfo))]
 		public object Entity;
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

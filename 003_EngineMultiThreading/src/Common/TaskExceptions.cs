@@ -50,7 +50,7 @@ namespace Engine.MultiThreading.Common
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-		public AbortProcessing(string message)
+		public AbortProcessing(string message) : base(message)
 			{
 			}
 
@@ -72,8 +72,9 @@ namespace Engine.MultiThreading.Common
 			public string BackupName;
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			public DatabaseWasDamaged(string backupName, string message)
+			public DatabaseWasDamaged(string backupName, string message) : base(message)
 			{
+				BackupName = backupName;
 			}
 
 		static DatabaseWasDamaged()
@@ -95,7 +96,7 @@ namespace Engine.MultiThreading.Common
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
-		public TimeoutException(string message)
+		public TimeoutException(string message) : base(message)
 			{
 			}
 

@@ -1,5 +1,7 @@
 using System.ComponentModel;
+using System.IO;
 using System.Runtime.CompilerServices;
+using System.Xml.Serialization;
 
 namespace Engine.MultiThreading.Common
 {
@@ -12,6 +14,10 @@ namespace Engine.MultiThreading.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Save(T profile, string fileName)
 		{
+			using (StreamWriter writer = new StreamWriter(fileName))
+			{
+				new XmlSerializer(typeof(T)).Serialize(writer, profile);
+			}
 		}
 
 		/// <summary>
@@ -20,7 +26,10 @@ namespace Engine.MultiThreading.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public T LoadXml(string xml)
 		{
-			return default(T);
+			using (StringReader reader = new StringReader(xml))
+			{
+				return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+			}
 		}
 
 		/// <summary>
@@ -29,7 +38,10 @@ namespace Engine.MultiThreading.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public T Load(string fileName)
 		{
-			return default(T);
+			using (StreamReader reader = new StreamReader(fileName))
+			{
+				return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

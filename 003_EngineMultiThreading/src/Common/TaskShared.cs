@@ -60,11 +60,16 @@ namespace Engine.MultiThreading.Common
 		}
 
 		/// <summary>
-		/// States of a task, stored in its TaskInfo by name.
+		/// States of a task, stored in its TaskInfo by name. A processor sets WaitingForSchedule
+		/// when the task enters its input queue, Executing in its execution list, then Executed,
+		/// or Failed when the task ends with LastException set.
 		/// </summary>
 		public enum TaskState
 		{
-			WaitingForSchedule
+			WaitingForSchedule,
+			Executing,
+			Executed,
+			Failed
 		}
 
 		public enum TaskExecutorMode

@@ -21,6 +21,9 @@ namespace Engine.MultiThreading.Common
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void Init()
 		{
+			IsExecuted = false;
+			Status = null;
+			Message = null;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

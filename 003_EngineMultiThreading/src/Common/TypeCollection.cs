@@ -22,45 +22,55 @@ namespace Engine.MultiThreading.Common
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				// An unknown name reads as null.
+				Type type;
+				types.TryGetValue(name, out type);
+				return type;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				types[name] = value;
 			}
 		}
 
+		/// <summary>
+		/// Keeps the type under its full name.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Add(Type type)
 		{
+			types[type.FullName] = type;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool Contains(string typeName)
 		{
-			return true;
+			return types.ContainsKey(typeName);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Clear()
 		{
+			types.Clear();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		IEnumerator<KeyValuePair<string, Type>> IEnumerable<KeyValuePair<string, Type>>.GetEnumerator()
 		{
-			return null;
+			return types.GetEnumerator();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return null;
+			return types.GetEnumerator();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 	public TypeCollection()
 		{
+			types = new Dictionary<string, Type>();
 		}
 
 	/// <summary>
