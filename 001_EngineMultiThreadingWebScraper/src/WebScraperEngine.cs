@@ -33,7 +33,15 @@ namespace Engine.MultiThreading.WebScraper
         /// <summary>
         /// Write-only and static: the name applies to every engine in the process.
         /// </summary>
-        public static string StorageDatabaseName { set { } }
+        public static string StorageDatabaseName
+        {
+            set
+            {
+                // The open file is closed, so the next user of the storage opens the new one.
+                Engine.MultiThreading.Storage.EntityStorage.StorageProvider.Close();
+                Engine.MultiThreading.Storage.EntityStorage.StorageProvider.Settings[StorageConsts.Setting.Name.FileName] = value;
+            }
+        }
         public static string ApplicationName = null;
         public static string ApplicationTitle = null;
         public static string DomainName = string.Empty;
@@ -347,7 +355,8 @@ namespace Engine.MultiThreading.WebScraper
 
         public static string GenerateStorageDatabaseName(string processName)
         {
-            return null;
+            // One database per program, in the common application data folder.
+            return Path.Combine(CommonAppDataPath, processName + ".db");
         }
 
         public static string SearchEnginesFileForSession(string sessionGuid)

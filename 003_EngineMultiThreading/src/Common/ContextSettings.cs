@@ -22,10 +22,13 @@ namespace Engine.MultiThreading.Common
 		{
 			get
 			{
-				return null;
+				object value;
+				dictionary.TryGetValue(name, out value);
+				return value;
 			}
 			set
 			{
+				dictionary[name] = value;
 			}
 		}
 

@@ -102,27 +102,64 @@ namespace Engine.MultiThreading.SQLite
 		[DllImport("sqlite3.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
 		public static extern int sqlite3_step(global::System.IntPtr handle);
 
+		/// <summary>
+		/// Parameter binding: indexes start at 1. A destructor of -1 (SQLITE_TRANSIENT) makes SQLite
+		/// copy the text, so the caller may free its pointer right after the call.
+		/// </summary>
+		[DllImport("sqlite3.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+		public static extern int sqlite3_bind_int(global::System.IntPtr handle, int index, int value);
+
+		[DllImport("sqlite3.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+		public static extern int sqlite3_bind_text(global::System.IntPtr handle, int index, global::System.IntPtr value, int nByte, global::System.IntPtr destructor);
+
+		[DllImport("sqlite3.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+		public static extern int sqlite3_bind_null(global::System.IntPtr handle, int index);
+
+		/// <summary>
+		/// Answers 0 while a transaction is open on the connection.
+		/// </summary>
+		[DllImport("sqlite3.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+		public static extern int sqlite3_get_autocommit(global::System.IntPtr handle);
+
+		/// <summary>
+		/// The message belongs to the connection and must not be freed by the caller.
+		/// </summary>
+		[DllImport("sqlite3.dll", CallingConvention = System.Runtime.InteropServices.CallingConvention.Cdecl)]
+		public static extern global::System.IntPtr sqlite3_errmsg(global::System.IntPtr handle);
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static global::System.IntPtr StringToPointerUTF8(string str)
 		{
-			return global::System.IntPtr.Zero;
+			// HEAP_ZERO_MEMORY (8) leaves the byte after the text at zero, which terminates it.
+			byte[] bytes = global::System.Text.Encoding.UTF8.GetBytes(str);
+			global::System.IntPtr ptr = HeapAlloc(processHeap, 8, (uint)bytes.Length + 1);
+			global::System.Runtime.InteropServices.Marshal.Copy(bytes, 0, ptr, bytes.Length);
+			return ptr;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string PointerUTF8ToString(global::System.IntPtr ptr)
 		{
-			return null;
+			if (ptr == global::System.IntPtr.Zero)
+			{
+				return null;
+			}
+			byte[] bytes = new byte[GetPointerLength(ptr)];
+			global::System.Runtime.InteropServices.Marshal.Copy(ptr, bytes, 0, bytes.Length);
+			return global::System.Text.Encoding.UTF8.GetString(bytes);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void FreePointerUTF8(global::System.IntPtr ptr)
 		{
+			HeapFree(processHeap, 0, ptr);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static int GetPointerLength(global::System.IntPtr ptr)
 		{
-			return default(int);
+			// lstrlen counts bytes up to the terminating zero, not characters.
+			return lstrlen(ptr);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

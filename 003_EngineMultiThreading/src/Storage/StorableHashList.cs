@@ -17,7 +17,7 @@ namespace Engine.MultiThreading.Storage
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return default(int);
+				return itemCount;
 			}
 		}
 
@@ -45,6 +45,12 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Init()
 		{
+			lock (lockObject)
+			{
+				OpenConnection();
+				CreateTables();
+				itemCount = EntityStorage.CountRowInStorableList(listId);
+			}
 		}
 
 		/// <summary>
@@ -53,64 +59,139 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool AddHash(string hash, out int id)
 		{
-			id = 0;
-			return true;
+			return AddHashAndValue(hash, null, out id);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool AddHashAndValue(string hash, string value, out int id)
 		{
-			id = 0;
-			return true;
+			lock (lockObject)
+			{
+				// Changes run inside the storage's transaction, committed in batches.
+				EntityStorage.StorageProvider.StartTransaction();
+				if (!EntityStorage.AddStorableListDetail(listId, hash, value, out id))
+				{
+					return false;
+				}
+				itemCount++;
+				pendingChangesCount++;
+				CommitChangesIfDue();
+				return true;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OpenConnection()
 		{
+			// The storage is shared; the first list to need it opens it and creates or patches the
+			// database file.
+			if (!EntityStorage.StorageProvider.IsOpen())
+			{
+				switch (EntityStorage.StorageProvider.Open())
+				{
+					case StorageProvider.OpenResult.MustCreateDatabase:
+						EntityStorage.CreateDatabase();
+						break;
+					case StorageProvider.OpenResult.Success:
+						EntityStorage.ApplyPatches();
+						break;
+					default:
+						throw new global::System.InvalidOperationException("The storage database could not be opened.");
+				}
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CreateTables()
 		{
+			// Every list lives in the storage's shared list tables, under its own list row.
+			listId = EntityStorage.AddStorableList(UniqueID);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void CommitChanges()
 		{
+			if (pendingChangesCount > 0)
+			{
+				EntityStorage.UpdateStorableListDetailCount(listId, itemCount);
+				EntityStorage.StorageProvider.CommitTransaction();
+				pendingChangesCount = 0;
+			}
+			lastCommitTime = global::System.DateTime.Now;
+		}
+
+		/// <summary>
+		/// A batch is committed once it holds MAX_EXECUTED_SQL_IN_ONE_TRANSACTION changes or is ten
+		/// seconds old.
+		/// </summary>
+		private void CommitChangesIfDue()
+		{
+			if (pendingChangesCount >= global::Engine.MultiThreading.PerformanceConsts.MAX_EXECUTED_SQL_IN_ONE_TRANSACTION || global::System.DateTime.Now - lastCommitTime > global::System.TimeSpan.FromSeconds(10))
+			{
+				CommitChanges();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UpdateHashValue(string hash, string newValue)
 		{
+			lock (lockObject)
+			{
+				EntityStorage.StorageProvider.StartTransaction();
+				EntityStorage.UpdateStorableListDetail(listId, hash, newValue);
+				pendingChangesCount++;
+				CommitChangesIfDue();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void DeleteHash(string hash)
 		{
+			lock (lockObject)
+			{
+				if (EntityStorage.GetHashID(listId, hash) == 0)
+				{
+					return;
+				}
+				EntityStorage.StorageProvider.StartTransaction();
+				EntityStorage.DeleteStorableListDetail(listId, hash);
+				itemCount--;
+				pendingChangesCount++;
+				CommitChangesIfDue();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void DeleteListAndDetails(string listUniqueUID)
 		{
+			EntityStorage.DeleteStorableListAndDetails(listUniqueUID);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool ContainsHash(string hash, out string value)
 		{
-			value = null;
-			return true;
+			lock (lockObject)
+			{
+				return EntityStorage.ContainsHash(listId, hash, out value);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetHashID(string hash)
 		{
-			return default(int);
+			lock (lockObject)
+			{
+				return EntityStorage.GetHashID(listId, hash);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string GetValueByHash(string hash)
 		{
-			return null;
+			lock (lockObject)
+			{
+				return EntityStorage.GetValueByHash(listId, hash);
+			}
 		}
 
 		/// <summary>
@@ -119,12 +200,20 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string CalculateHash(string source)
 		{
-			return null;
+			// MD5 of the UTF-8 text, as 32 lower-case hex digits.
+			using (MD5 md5 = MD5.Create())
+			{
+				return global::System.BitConverter.ToString(md5.ComputeHash(global::System.Text.Encoding.UTF8.GetBytes(source))).Replace("-", "").ToLowerInvariant();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Close()
 		{
+			lock (lockObject)
+			{
+				CommitChanges();
+			}
 		}
 
 		/// <summary>
@@ -134,11 +223,14 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			Close();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public StorableHashList()
 		{
+			lockObject = new object();
+			lastCommitTime = global::System.DateTime.Now;
 		}
 	}
 }

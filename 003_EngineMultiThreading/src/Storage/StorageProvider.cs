@@ -42,6 +42,11 @@ namespace Engine.MultiThreading.Storage
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void Log(string message)
         {
+            // Written through System.Diagnostics.Trace, so the caller's trace listeners receive it.
+            if (IsEnabledLog)
+            {
+                System.Diagnostics.Trace.WriteLine(message, "Storage");
+            }
         }
     }
 }
