@@ -1,6 +1,8 @@
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace Engine.MultiThreading.Storage
@@ -15,11 +17,20 @@ namespace Engine.MultiThreading.Storage
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				lock (syncRoot)
+				{
+					return items.Concat(newItems).ToList();
+				}
 			}
 		}
 
+		/// <summary>
+		/// The oldest items. The session files hold newer ones, and newItems the newest, so the
+		/// order is items, then the files by number, then newItems.
+		/// </summary>
 		private Queue<T> items;
+
+		private List<T> newItems;
 
 		private object syncRoot;
 
@@ -28,6 +39,9 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PendingTasks(string pathToFile, string sessionGuid) : base(pathToFile, sessionGuid)
 		{
+			items = new Queue<T>();
+			newItems = new List<T>();
+			syncRoot = new object();
 		}
 
 		/// <summary>
@@ -37,11 +51,56 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void GetItems(int neededItems, global::System.Func<T, bool> taskCreator)
 		{
+			// An item counts towards neededItems only when taskCreator accepts it.
+			int createdItems = 0;
+			while (createdItems < neededItems)
+			{
+				T item;
+				lock (syncRoot)
+				{
+					if (items.Count == 0 && !LoadNextFile())
+					{
+						if (newItems.Count == 0)
+						{
+							break;
+						}
+						newItems.ForEach(EnqueueItem);
+						newItems.Clear();
+					}
+					item = DequeueItem();
+				}
+				if (taskCreator(item))
+				{
+					createdItems++;
+				}
+			}
+			if (createdItems > 0)
+			{
+				isBlockedForNextPortions = true;
+				isReadyForNextPortionOfTasks.Reset();
+			}
 		}
 
+		/// <summary>
+		/// Queues in memory up to maxItemsCount; past that, and while older items wait in files,
+		/// items gather in newItems and are saved to a new file every permittedLimitItemsCount.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Add(T taskData)
 		{
+			lock (syncRoot)
+			{
+				if (newItems.Count == 0 && items.Count < maxItemsCount && GetFirstSessionFile() == null)
+				{
+					EnqueueItem(taskData);
+					return;
+				}
+				newItems.Add(taskData);
+				if (newItems.Count >= permittedLimitItemsCount)
+				{
+					SaveItemsToFile();
+				}
+			}
 		}
 
 		/// <summary>
@@ -50,28 +109,49 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Dispose()
 		{
+			lock (syncRoot)
+			{
+				items.Clear();
+				newItems.Clear();
+				isDisposed = true;
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void EnqueueItem(T taskData)
 		{
+			items.Enqueue(taskData);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private T DequeueItem()
 		{
-			return default(T);
+			return items.Dequeue();
 		}
 
+		/// <summary>
+		/// Moves the items of the first session file into the memory queue and deletes the file;
+		/// false when there is no file.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private bool LoadNextFile()
 		{
+			string file = GetFirstSessionFile();
+			if (file == null)
+			{
+				return false;
+			}
+			JsonConvert.DeserializeObject<List<T>>(File.ReadAllText(file)).ForEach(EnqueueItem);
+			File.Delete(file);
 			return true;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SaveItemsToFile()
 		{
+			Directory.CreateDirectory(pathToFile);
+			File.WriteAllText(GetNewSessionFile(), JsonConvert.SerializeObject(newItems));
+			newItems.Clear();
 		}
 	}
 }

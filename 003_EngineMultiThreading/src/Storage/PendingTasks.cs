@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
@@ -36,7 +39,7 @@ namespace Engine.MultiThreading.Storage
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				return null;
+				return Path.Combine(pathToFile, sessionGuid);
 			}
 		}
 
@@ -50,17 +53,24 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public PendingTasks(string pathToFile, string sessionGuid)
 		{
+			this.pathToFile = pathToFile;
+			this.sessionGuid = sessionGuid;
 		}
 
+		/// <summary>
+		/// False after a portion of items was handed out, until LetBeReadyForNextPortionOfTasks.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool IsReadyForNextPortionOfTasks()
 		{
-			return true;
+			return !isBlockedForNextPortions;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void LetBeReadyForNextPortionOfTasks()
 		{
+			isBlockedForNextPortions = false;
+			isReadyForNextPortionOfTasks.Set();
 		}
 
 		/// <summary>
@@ -69,54 +79,65 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static void DeleteAllFiles(string pathToFile, string sessionGuid)
 		{
+			foreach (string file in GetSessionFiles(GetSessionFilePattern(pathToFile, sessionGuid)))
+			{
+				File.Delete(file);
+			}
 		}
 
+		/// <summary>
+		/// The lowest-numbered session file, which holds the oldest spilled items; null if none.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected string GetFirstSessionFile()
 		{
-			return null;
+			return GetSessionFiles().OrderBy(GetFileNumber).FirstOrDefault();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected string GetNewSessionFile()
 		{
-			return null;
+			return GetFullFileNameByNumber(GetSessionFiles().Select(GetFileNumber).DefaultIfEmpty(0).Max() + 1);
 		}
 
+		/// <summary>
+		/// Session files are named "&lt;sessionGuid&gt;_&lt;number&gt;.json" inside path.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static string GetSessionFilePattern(string path, string guid)
 		{
-			return null;
+			return Path.Combine(path, guid + "_*.json");
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string[] GetSessionFiles()
 		{
-			return null;
+			return GetSessionFiles(GetSessionFilePattern(pathToFile, sessionGuid));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static string[] GetSessionFiles(string pattern)
 		{
-			return null;
+			string folder = Path.GetDirectoryName(pattern);
+			return Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(pattern)) : new string[0];
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private int GetFileNumber(string fileName)
 		{
-			return default(int);
+			return int.Parse(Path.GetFileNameWithoutExtension(fileName).Substring(sessionGuid.Length + 1));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string GetFileNameByNumber(int number)
 		{
-			return null;
+			return sessionGuid + "_" + number + ".json";
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string GetFullFileNameByNumber(int number)
 		{
-			return null;
+			return Path.Combine(pathToFile, GetFileNameByNumber(number));
 		}
 	}
 }

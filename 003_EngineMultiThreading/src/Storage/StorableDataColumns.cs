@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Text;
 
 namespace Engine.MultiThreading.Storage
 {
@@ -30,11 +31,12 @@ namespace Engine.MultiThreading.Storage
 
         protected override byte[] GetStorableView(int index)
         {
-            return null;
+            return Encoding.UTF8.GetBytes(namesAndTitles[index].Key);
         }
 
         protected override void SetStorableView(int index, byte[] bytes, bool isTrimmed)
         {
+            namesAndTitles[index] = new KeyValuePair<string, string>(Encoding.UTF8.GetString(bytes), namesAndTitles[index].Value);
         }
     }
 }

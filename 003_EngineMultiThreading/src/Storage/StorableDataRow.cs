@@ -34,6 +34,11 @@ namespace Engine.MultiThreading.Storage
 
         internal StorableDataRow(StorableDataColumns storableDataColumns)
         {
+            columnValues = new List<string>();
+            for (var i = 0; i < storableDataColumns.NamesAndTitles.Count; i++)
+            {
+                columnValues.Add(string.Empty);
+            }
         }
         
 

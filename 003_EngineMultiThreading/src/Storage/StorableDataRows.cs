@@ -67,10 +67,13 @@ namespace Engine.MultiThreading.Storage
 
         protected override void SetStorableView(int index, byte[] bytes, bool isTrimmed)
         {
+            var columnsCount = storableDataColumns.NamesAndTitles.Count;
+            rows[index / columnsCount][index % columnsCount] = Encoding.UTF8.GetString(bytes);
         }
 
         internal override long[] WriteToStream(long postition, Stream stream)
         {
+            subViewCount = storableDataColumns.NamesAndTitles.Count;
             return base.WriteToStream(postition, stream);
         }
     }

@@ -69,7 +69,18 @@ namespace Engine.MultiThreading.Storage
         {
             get
             {
-                return this._storageIndexStream;
+                return String.IsNullOrEmpty(storageFilter) ? this._storageIndexStream : this._storageIndexFilterStream;
+            }
+        }
+
+        /// <summary>
+        /// One index record per row: the positions, then the lengths, of its cells in the data file.
+        /// </summary>
+        private int recordSize
+        {
+            get
+            {
+                return _storableDataColumns.NamesAndTitles.Count * 2 * sizeof(long);
             }
         }
 
@@ -243,37 +254,47 @@ namespace Engine.MultiThreading.Storage
                 loadedEndRowIndex = 0;
             }
             var newRow = _storableDataRows.AddRow();
-            return null;
+            return table.NewRow();
         }
 
         public DataRow AddRow()
         {
             var newRow = this.NewRow();
             this.table.Rows.Add(newRow);
-            return null;
+            return newRow;
         }
 
         public void ClearColumns()
         {
+            _storableDataColumns.Clear();
+            table.Columns.Clear();
         }
         
         public DataColumn AddColumn(string columnName, string columnCaption)
         {           
             _storableDataColumns.Add(columnName, columnCaption);
-            return null;
+            var column = table.Columns.Add(columnName);
+            column.Caption = columnCaption;
+            return column;
         }
 
         public void RenameColumn(string oldColumnName, string newColumnName)
         {
+            var columns = _storableDataColumns.NamesAndTitles;
+            var i = columns.FindIndex(c => c.Key == oldColumnName);
+            columns[i] = new KeyValuePair<string, string>(newColumnName, columns[i].Value);
+            table.Columns[oldColumnName].ColumnName = newColumnName;
         }
 
         public void SetValue(DataRow dataRow, string columnName, string value)
         {
+            dataRow[columnName] = value;
         }
 
         public string GetValue(DataRow dataRow, string columnName)
         {
             string res = null;
+            res = dataRow[columnName] as string;
             return res;
         }
 
@@ -281,13 +302,40 @@ namespace Engine.MultiThreading.Storage
         {
             lock (fileLock)
             {
-                return 0;
+                OpenStreamsIfNeed();
+                var storable = new StorableDataRows(_storableDataColumns);
+                var row = storable.AddRow();
+                for (var i = 0; i < row.ColumnsCount; i++)
+                {
+                    row[i] = Convert.ToString(sourceDataRow[_storableDataColumns.NamesAndTitles[i].Key]);
+                }
+                var res = writeRow(storable, __storageIndexStream, _storageDataStream);
+                totalItemsCount = res + 1;
+                return res;
             }
         }
 
         
+        /// <summary>
+        /// Takes the row's record out of the index, so later rows move up by one; the record is
+        /// kept in the deleted index.
+        /// </summary>
         public void RemoveRow(int itemIndex)
         {
+            lock (fileLock)
+            {
+                OpenStreamsIfNeed();
+                var index = __storageIndexStream;
+                var bytes = new byte[index.Length - (long)itemIndex * recordSize];
+                index.Seek((long)itemIndex * recordSize, SeekOrigin.Begin);
+                index.Read(bytes, 0, bytes.Length);
+                _storageIndexDeleteStream.Seek(0, SeekOrigin.End);
+                _storageIndexDeleteStream.Write(bytes, 0, recordSize);
+                index.Seek((long)itemIndex * recordSize, SeekOrigin.Begin);
+                index.Write(bytes, recordSize, bytes.Length - recordSize);
+                index.SetLength(index.Length - recordSize);
+                totalItemsCount--;
+            }
         }
         
         /// <summary>
@@ -296,6 +344,7 @@ namespace Engine.MultiThreading.Storage
         /// </summary>
         public void Load(int startRowIndex, int endRowIndex, int trimLength, bool shouldReplaceNonPrintableCharacters)
         {
+            OpenStreamsIfNeed();
             if (startRowIndex < 0 || startRowIndex > endRowIndex) throw new Exception(String.Format("Arguments startRowIndex and endRowIndex must be >=0 and startRowIndex <= endRowIndex"));
             if (endRowIndex>=totalItemsCount) throw new Exception(String.Format("Argument endRowIndex must be less than (totalItemsCount-1), totalItemsCount is {0}", totalItemsCount));
             
@@ -304,15 +353,93 @@ namespace Engine.MultiThreading.Storage
             this.clear();             
             loadedStartRowIndex = startRowIndex;
             loadedEndRowIndex = endRowIndex;
+            table.Rows.Clear();
+            loadRows(startRowIndex, endRowIndex, trimLength, shouldReplaceNonPrintableCharacters, table.Rows);
         }
 
         
         private void loadRows(int startRowIndex, int endRowIndex, int trimLength, bool shouldReplaceNonPrintableCharacters, DataRowCollection appendToRows)
         {
+            lock (fileLock)
+            {
+                for (var i = startRowIndex; i <= endRowIndex; i++)
+                {
+                    var storableRow = readRow(__storageIndexStream, i)[0];
+                    var dataRow = table.NewRow();
+                    for (var c = 0; c < storableRow.ColumnsCount; c++)
+                    {
+                        var value = storableRow[c];
+                        if (trimLength > 0 && value.Length > trimLength)
+                        {
+                            value = value.Substring(0, trimLength);
+                        }
+                        if (shouldReplaceNonPrintableCharacters)
+                        {
+                            // Control characters become spaces; runs of line breaks become one.
+                            value = Regex.Replace(cleanUpText(value), @"[\x00-\x08\x0b\x0c\x0e-\x1f\x7f]", " ");
+                        }
+                        dataRow[c] = value;
+                    }
+                    appendToRows.Add(dataRow);
+                }
+            }
         }
         
+        /// <summary>
+        /// Opens the index, deleted-index, filter-index (with a filter only) and data files, creating
+        /// them if missing, and counts the rows from the index length.
+        /// </summary>
         public void OpenStreamsIfNeed()
         {
+            if (_storageDataStream != null)
+            {
+                return;
+            }
+            createStorableIndexFolder();
+            _storageIndexStream = openStream(StorageIndexFileName);
+            _storageIndexDeleteStream = openStream(StorageIndexDeleteFileName);
+            if (!String.IsNullOrEmpty(storageFilter))
+            {
+                _storageIndexFilterStream = openStream(StorageIndexFilterFileName);
+            }
+            _storageDataStream = openStream(StorageDataFileName);
+            totalItemsCount = (int)(__storageIndexStream.Length / recordSize);
+        }
+
+        private static FileStream openStream(string fileName)
+        {
+            return new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+        }
+
+        /// <summary>
+        /// Writes the first row of storable to the end of data and its record to the end of index;
+        /// returns the record's row index.
+        /// </summary>
+        private int writeRow(StorableDataRows storable, Stream index, Stream data)
+        {
+            data.Seek(0, SeekOrigin.End);
+            var positions = storable.WriteToStream(data.Position, data);
+            var bytes = new byte[positions.Length * sizeof(long)];
+            Buffer.BlockCopy(positions, 0, bytes, 0, bytes.Length);
+            index.Seek(0, SeekOrigin.End);
+            index.Write(bytes, 0, bytes.Length);
+            return (int)(index.Length / recordSize) - 1;
+        }
+
+        /// <summary>
+        /// Reads the row whose record is at itemIndex in index; the result holds that one row.
+        /// </summary>
+        private StorableDataRows readRow(Stream index, int itemIndex)
+        {
+            var bytes = new byte[recordSize];
+            index.Seek((long)itemIndex * recordSize, SeekOrigin.Begin);
+            index.Read(bytes, 0, bytes.Length);
+            var positions = new long[bytes.Length / sizeof(long)];
+            Buffer.BlockCopy(bytes, 0, positions, 0, bytes.Length);
+            var storable = new StorableDataRows(_storableDataColumns);
+            storable.AddRow();
+            storable.ReadFromStream(positions, _storageDataStream);
+            return storable;
         }
 
         /// <summary>
@@ -342,12 +469,67 @@ namespace Engine.MultiThreading.Storage
             _storageDataStream = null;
         }
 
+        /// <summary>
+        /// Deletes the table's index files and its data files for every filter.
+        /// </summary>
         public static void DeleteFiles(string storageFolder, string dataTableUniqueUID)
         {
+            var names = new StorableDataTable { StorageFolder = storageFolder, UniqueID = dataTableUniqueUID };
+            foreach (var file in new[] { names.StorageIndexFileName, names.StorageIndexFilterFileName, names.StorageIndexDeleteFileName })
+            {
+                if (File.Exists(file))
+                {
+                    File.Delete(file);
+                }
+            }
+            var dataFile = names.StorageDataFileName;
+            var cut = dataFile.LastIndexOfAny(new[] { '\\', '/' }) + 1;
+            var folder = cut > 0 ? dataFile.Substring(0, cut) : ".";
+            if (Directory.Exists(folder))
+            {
+                foreach (var file in Directory.GetFiles(folder, dataFile.Substring(cut).Replace(".dataStream", "*.dataStream")))
+                {
+                    File.Delete(file);
+                }
+            }
         }
 
+        /// <summary>
+        /// With a filter, copies the rows that hold the filter text in any cell (case ignored) into
+        /// the filter index and the filter's data file; the streams reopen on the next use.
+        /// </summary>
         private void initStreams()
         {
+            lock (fileLock)
+            {
+                CloseStreams();
+                if (String.IsNullOrEmpty(storageFilter))
+                {
+                    return;
+                }
+                var filter = storageFilter;
+                storageFilter = null;
+                OpenStreamsIfNeed();
+                storageFilter = filter;
+                using (var index = new FileStream(StorageIndexFilterFileName, FileMode.Create))
+                using (var data = new FileStream(StorageDataFileName, FileMode.Create))
+                {
+                    for (var i = 0; i < totalItemsCount; i++)
+                    {
+                        var storable = readRow(_storageIndexStream, i);
+                        var isMatch = false;
+                        for (var c = 0; c < storable[0].ColumnsCount; c++)
+                        {
+                            isMatch |= storable[0][c].IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0;
+                        }
+                        if (isMatch)
+                        {
+                            writeRow(storable, index, data);
+                        }
+                    }
+                }
+                CloseStreams();
+            }
         }
 
         private void clear()
@@ -366,16 +548,54 @@ namespace Engine.MultiThreading.Storage
 
         private void createStorableIndexFolder()
         {
-            
+            if (!String.IsNullOrEmpty(StorageFolder))
+            {
+                Directory.CreateDirectory(StorageFolder);
+            }
         }
 
         public Dictionary<string, string> GetItemFromFileByIndex(int itemIndex)
         {
-            return null;
+            lock (fileLock)
+            {
+                OpenStreamsIfNeed();
+                var storableRow = readRow(__storageIndexStream, itemIndex)[0];
+                var res = new Dictionary<string, string>();
+                for (var c = 0; c < storableRow.ColumnsCount; c++)
+                {
+                    res[_storableDataColumns.NamesAndTitles[c].Key] = storableRow[c];
+                }
+                return res;
+            }
         }                
 
+        /// <summary>
+        /// Writes every row as one line of tab-separated cells; the parent index column only when
+        /// isIncludeParent.
+        /// </summary>
         public void ExportToFile(string fileName, bool isEncodeUtf8, bool isIncludeParent)
         {
+            lock (fileLock)
+            {
+                OpenStreamsIfNeed();
+                var parentColumn = _storableDataColumns.NamesAndTitles.FindIndex(c => c.Key == ServiceDataColumns.ParentItemIndexColumnName);
+                using (var writer = new StreamWriter(fileName, false, isEncodeUtf8 ? System.Text.Encoding.UTF8 : System.Text.Encoding.Default))
+                {
+                    for (var i = 0; i < totalItemsCount; i++)
+                    {
+                        var storableRow = readRow(__storageIndexStream, i)[0];
+                        var values = new List<string>();
+                        for (var c = 0; c < storableRow.ColumnsCount; c++)
+                        {
+                            if (isIncludeParent || c != parentColumn)
+                            {
+                                values.Add(storableRow[c]);
+                            }
+                        }
+                        writer.WriteLine(String.Join("\t", values));
+                    }
+                }
+            }
         }
                 
         #region IDisposable Members

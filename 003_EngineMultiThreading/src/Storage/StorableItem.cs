@@ -27,9 +27,7 @@ namespace Engine.MultiThreading.Storage
             int i = 0;
             while (i < subViewCount)
             {
-                // Each recorded position also skips 16 bytes per earlier view, leaving room for a
-                // position and a length pair, although only the view bytes are written here.
-                var position = startPosition + vals.Count + i * 2 * sizeof(long);
+                var position = startPosition + vals.Count;
                 var value = GetStorableView(i);
                 var length = value.Length;
 
