@@ -1,4 +1,5 @@
 using System;
+using Engine.MultiThreading.Common;
 
 namespace Engine.MultiThreading.WebScraper
 {
@@ -13,6 +14,10 @@ namespace Engine.MultiThreading.WebScraper
         void Stop();
         bool IsDone();
         void AsyncCollectStatusInfo(object state, AsyncCallback asyncCallback);
+        /// <summary>
+        /// The status the dispatcher reports next.
+        /// </summary>
+        DispatcherStatusInfo DispatcherStatusInfo { set; }
         /// <summary>
         /// Count a task that enters the run, and one that leaves it.
         /// </summary>

@@ -23,12 +23,12 @@ namespace Engine.MultiThreading.WebScraper
         public TaskProcessor Downloader { get; private set; }
         public TaskProcessor Parser { get; private set; }
 
-        public WebDispatcher(ProcessorsContext processorsContext, ITaskRouter taskRouter, IDispatcherStatusReceiver dispatcherStatusReceiver, DispatcherStatusInfo dispatcherStatusInfo)
+        public WebDispatcher(ProcessorsContext processorsContext, ITaskRouter taskRouter, IDispatcherStatusReceiver dispatcherStatusReceiver)
         {
             WebScraperEngine.PerformanceSettings performance = processorsContext.Performance;
             TaskDispatcher.ConfigureThreadPool(performance.ThreadsRequester + performance.ThreadsDownloader + performance.ThreadsParser);
             dispatcher = new TaskDispatcher(processorsContext);
-            dispatcher.DispatcherStatusInfo = dispatcherStatusInfo;
+            dispatcher.Init();
             Requester = AddProcessor(StatusKeys.RequestStatus, typeof(RequestProcessor), performance.ThreadsRequester);
             Downloader = AddProcessor(StatusKeys.DownloadStatus, typeof(DownloadProcessor), performance.ThreadsDownloader);
             Parser = AddProcessor(StatusKeys.ParseStatus, typeof(ParseProcessor), performance.ThreadsParser);
@@ -80,6 +80,11 @@ namespace Engine.MultiThreading.WebScraper
             dispatcher.AsyncCollectStatusInfo(state, asyncCallback);
         }
 
+        public DispatcherStatusInfo DispatcherStatusInfo
+        {
+            set { dispatcher.DispatcherStatusInfo = value; }
+        }
+
         public void IncCurrentTasksCount()
         {
             dispatcher.IncCurrentTasksCount();
@@ -113,8 +118,8 @@ namespace Engine.MultiThreading.WebScraper
     }
 
     /// <summary>
-    /// One stage of the crawl. A task waits while the run is paused, is aborted when its site was
-    /// stopped, and leaves with the stage's status or with its error.
+    /// One stage of the crawl, run by the base on a pool thread once the run is not paused. A task
+    /// of a stopped site is aborted; a task leaves with the stage's status, or with its error.
     /// </summary>
     internal abstract class WebProcessor : TaskProcessor
     {
@@ -130,25 +135,20 @@ namespace Engine.MultiThreading.WebScraper
             get { return (ProcessorsContext)processorContext; }
         }
 
-        protected override void ExecutingInThreadPool(object state)
+        protected override void AsyncStart(object state)
         {
             WebPageTask task = (WebPageTask)state;
-            WebScraperTaskStatusInfo info = task.Page.Info;
             try
             {
-                pauseLocker.WaitOne();
-                if (Context.IsStoppedSite(info.Url))
-                    ThrowAbortExceptionForStoppedSite(new Uri(info.Url).Host);
+                if (Context.IsStoppedSite(task.Page.Info.Url))
+                    ThrowAbortExceptionForStoppedSite(new Uri(task.Page.Info.Url).Host);
                 Execute(task);
-                info.State = doneStatus;
+                task.Page.Info.State = doneStatus;
             }
-            catch (Exception e)
+            finally
             {
-                task.LastException = e;
-                info.State = StatusKeys.ErrorStatus;
-                info.ErrorMessage = e.Message;
+                AsyncEnd(state);
             }
-            base.ExecutingInThreadPool(state);
         }
 
         protected abstract void Execute(WebPageTask task);

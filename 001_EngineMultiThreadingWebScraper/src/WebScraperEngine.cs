@@ -371,9 +371,10 @@ namespace Engine.MultiThreading.WebScraper
                 };
                 dispatcherStatusInfo = new WebScraperDispatcherStatusInfo();
                 ResetStatistics();
-                WebDispatcher webDispatcher = new WebDispatcher(processorsContext, this, dispatcherStatusReceiver, dispatcherStatusInfo);
+                WebDispatcher webDispatcher = new WebDispatcher(processorsContext, this, dispatcherStatusReceiver);
                 dispatcherController = webDispatcher;
                 webProcessors = webDispatcher;
+                LoadDispatcherStatusInfo();
                 pendingNewTasks = new PendingNewTasks(userSettings.StorageFolder, sessionGuid, ActiveSessionInfo);
                 pendingNewTasks.OnAddNewTaskData += PendingNew_OnAddNewTaskData;
 
@@ -426,8 +427,8 @@ namespace Engine.MultiThreading.WebScraper
         }
 
         /// <summary>
-        /// Loads the run's counters and the download speed since the last call into the status the
-        /// dispatcher reports.
+        /// Hands the dispatcher the run's status, with the counters and the download speed since
+        /// the last call, for the next status snapshot.
         /// </summary>
         public void LoadDispatcherStatusInfo()
         {
@@ -440,6 +441,7 @@ namespace Engine.MultiThreading.WebScraper
             speedSample.IsSampled = true;
             dispatcherStatusInfo.BytesDownloaded = speedSample.EndDownloadedSize;
             dispatcherStatusInfo.ReceivedPages = receivedPages;
+            dispatcherController.DispatcherStatusInfo = dispatcherStatusInfo;
         }
 
         public void AsyncCollectStatusInfo(object state, AsyncCallback asyncCallback)
@@ -587,11 +589,13 @@ namespace Engine.MultiThreading.WebScraper
         private void TaskError(Task task)
         {
             WebScraperTaskStatusInfo info = ((WebPageTask)task).Page.Info;
+            info.State = StatusKeys.ErrorStatus;
+            info.ErrorMessage = task.LastException.Message;
             BadUrlInfo badUrlInfo = new BadUrlInfo
             {
                 OriginalUrl = info.Url,
                 ReferrerUrl = info.ReferrerUrl,
-                ErrorMessage = task.LastException.Message,
+                ErrorMessage = info.ErrorMessage,
                 TaskUniqueName = info.TaskUniqueName,
                 ParentTaskUniqueName = info.ParentTaskUniqueName,
                 DownloadedSize = info.DownloadedSize,
