@@ -1,25 +1,26 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Xml;
 using TALBELORPro.Addin.Common.Model;
 using TALBELORPro.Addin.Common.Model.Abstract;
 
 namespace Engine.MultiThreading.WebScraper
 {
     /// <summary>
-    /// The search engines of the search-engines file: one search URL a line, with {0} where the
-    /// keyword goes. The engine's default URL emitter.
+    /// The search engines of the search-engines file, the engine's default URL emitter. The file
+    /// holds &lt;SearchEngines&gt;&lt;SearchEngine Country="..." Url="..." /&gt;...&lt;/SearchEngines&gt;,
+    /// each Url with {0} where the keyword goes.
     /// </summary>
     public class SearchEngines : ISearchEngineUrlEmitter
     {
-        private readonly List<string> searchUrls = new List<string>();
+        private readonly XmlNodeList searchEngines;
         private readonly string[] keywords;
 
         public SearchEngines(string searchEnginesFile, string keywordsForSearchEngines)
         {
-            foreach (string line in File.ReadAllLines(searchEnginesFile))
-                if (line.Trim().Length > 0)
-                    searchUrls.Add(line.Trim());
+            XmlDocument xmlDocument = new XmlDocument();
+            xmlDocument.Load(searchEnginesFile);
+            searchEngines = xmlDocument.DocumentElement.SelectNodes("SearchEngine");
             keywords = (keywordsForSearchEngines ?? string.Empty).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
@@ -37,9 +38,12 @@ namespace Engine.MultiThreading.WebScraper
         public SearchEngineUrl[] EmitSearchEngineUrls()
         {
             List<SearchEngineUrl> urls = new List<SearchEngineUrl>();
-            for (CurrentSearchEngineIndex = 0; CurrentSearchEngineIndex < searchUrls.Count; CurrentSearchEngineIndex++)
+            for (CurrentSearchEngineIndex = 0; CurrentSearchEngineIndex < searchEngines.Count; CurrentSearchEngineIndex++)
+            {
+                XmlElement searchEngine = (XmlElement)searchEngines[CurrentSearchEngineIndex];
                 foreach (string keyword in keywords)
-                    urls.Add(new SearchEngineUrl { Url = searchUrls[CurrentSearchEngineIndex].Replace("{0}", Uri.EscapeDataString(keyword.Trim())) });
+                    urls.Add(new SearchEngineUrl { Country = searchEngine.GetAttribute("Country"), Url = searchEngine.GetAttribute("Url").Replace("{0}", Uri.EscapeDataString(keyword.Trim())) });
+            }
             return urls.ToArray();
         }
 

@@ -366,7 +366,8 @@ namespace Engine.MultiThreading.WebScraper
                         ThreadsParser = Math.Min(userSettings.CustomThreadsParser, Consts.MaxThreadsParser),
                         DownloaderBufferSize = bufferSizeKb
                     },
-                    Cache = cacheDatabase = new ScraperContext(Path.Combine(userSettings.FolderForDownloadedPages, sessionGuid)),
+                    // The session's pages are kept in a subfolder named by its id.
+                    Cache = cacheDatabase = new ScraperContext(Path.Combine(userSettings.FolderForDownloadedPages, Convert.ToString(settings[Consts.SessionSettingNames.SessionId]))),
                     TaskProcess = TaskProcess
                 };
                 dispatcherStatusInfo = new WebScraperDispatcherStatusInfo();
@@ -802,14 +803,9 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         private bool SaveFoundResult(string url, string value, bool isUnique, WebScraperDispatcherStatusInfo dispatcherStatusInfo, WebScraperTaskStatusInfo context)
         {
-            ResultsStorableDataTable table = parsedDataTables[context.ParserGroupName];
-            lock (table)
-            {
-                int itemsCount = table.ItemsCount;
-                table.AddItem(isUnique ? value : url + " " + value, context.ParentObjectUniqueNumber.ToString(), new List<string> { url, value });
-                if (table.ItemsCount == itemsCount)
-                    return false;
-            }
+            // The table refuses a key it holds already.
+            if (parsedDataTables[context.ParserGroupName].AddItem(isUnique ? value : url + " " + value, context.ParentObjectUniqueNumber.ToString(), new List<string> { url, value }) < 0)
+                return false;
             Interlocked.Increment(ref dispatcherStatusInfo.FoundResults);
             return true;
         }
