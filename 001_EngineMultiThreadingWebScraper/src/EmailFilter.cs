@@ -8,7 +8,7 @@ namespace Engine.MultiThreading.WebScraper
     public class EmailFilter
     {
         /// <summary>
-        /// A regular expression a found e-mail must match (case ignored); empty keeps every e-mail.
+        /// A regular expression a found e-mail must match; empty keeps every e-mail.
         /// </summary>
         public string Pattern;
     }

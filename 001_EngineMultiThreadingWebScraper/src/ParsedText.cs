@@ -30,7 +30,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public readonly Regex Regex;
         /// <summary>
-        /// A found value is kept only when it matches this (case ignored); null keeps all.
+        /// A found value is kept only when it matches this; null keeps all.
         /// </summary>
         public readonly Regex Filter;
         /// <summary>
@@ -44,7 +44,7 @@ namespace Engine.MultiThreading.WebScraper
             Name = name;
             Regex = new Regex(pattern);
             if (!string.IsNullOrEmpty(filterPattern))
-                Filter = new Regex(filterPattern, RegexOptions.IgnoreCase);
+                Filter = new Regex(filterPattern);
         }
 
         /// <summary>

@@ -8,8 +8,7 @@ namespace Engine.MultiThreading.WebScraper
     public class UrlFilter
     {
         /// <summary>
-        /// A regular expression a found or followed URL must match (case ignored); empty keeps every
-        /// URL.
+        /// A regular expression a found or followed URL must match; empty keeps every URL.
         /// </summary>
         public string Pattern;
     }

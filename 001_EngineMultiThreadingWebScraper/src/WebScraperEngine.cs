@@ -785,15 +785,15 @@ namespace Engine.MultiThreading.WebScraper
         }
 
         /// <summary>
-        /// Whether the text matches the pattern (case ignored), or does not when isExclude. An
-        /// empty pattern, or a URL holding one of the pass keywords, always matches.
+        /// Whether the text matches the pattern, or does not when isExclude. An empty pattern, or a
+        /// URL holding one of the pass keywords, always matches.
         /// </summary>
         private bool IsMatchFilter(string text, string url, string pattern, bool isExclude)
         {
             foreach (string keyword in urlKeywordsToPassEmailFilters)
                 if (url.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0)
                     return true;
-            return string.IsNullOrEmpty(pattern) || Regex.IsMatch(text, pattern, RegexOptions.IgnoreCase) != isExclude;
+            return string.IsNullOrEmpty(pattern) || Regex.IsMatch(text, pattern) != isExclude;
         }
 
         /// <summary>
