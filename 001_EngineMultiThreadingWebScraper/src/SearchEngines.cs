@@ -21,7 +21,7 @@ namespace Engine.MultiThreading.WebScraper
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.Load(searchEnginesFile);
             searchEngines = xmlDocument.DocumentElement.SelectNodes("SearchEngine");
-            keywords = (keywordsForSearchEngines ?? string.Empty).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            keywords = (keywordsForSearchEngines ?? string.Empty).Split(new[] { ',', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         public int CurrentSearchEngineIndex { get; private set; }

@@ -551,7 +551,7 @@ namespace Engine.MultiThreading.WebScraper
             if (isSearchProxy)
                 parsedTextTreeList.Add(new ParsedText(ParsedText.Proxy, @"\b(?:\d{1,3}\.){3}\d{1,3}:\d{2,5}\b", null));
             // The keywords of a search engine or add-in run, found in the pages it reaches.
-            string[] keywords = (keywordsForSearchEngines ?? string.Empty).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] keywords = (keywordsForSearchEngines ?? string.Empty).Split(new[] { ',', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             if (isSearchTextOnPageAddInResults && (isUseSearchEngines || isUseAddins) && keywords.Length > 0)
                 parsedTextTreeList.Add(new ParsedText(ParsedText.TextOnPage, @"(?i)\b(?:" + string.Join("|", Array.ConvertAll(keywords, keyword => Regex.Escape(keyword.Trim()))) + @")\b", null));
 

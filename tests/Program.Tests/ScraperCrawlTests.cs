@@ -76,7 +76,7 @@ Tel: +1 (555) 123-4567, Phone: 020 7946 0000, Fax: 555-987-6543, tel: 12.
         public void FiltersAndKindsFollowTheSession()
         {
             List<ParsedText> tree = WebScraperEngine.BuildParsedTextTree(true, new EmailFilter(), new FaxPhoneFilter { Pattern = "^\\+", PhonePrefixes = "tel, phone", FaxPrefixes = "fax", NumberLength = 6 }, new UrlFilter(),
-                false, true, false, true, false, true, true, true, false, "acme\r\ntools");
+                false, true, false, true, false, true, true, true, false, "acme, tools");
             Dictionary<string, ParsedText> nodes = tree.ToDictionary(node => node.Name);
 
             Assert.Equal(new[] { ParsedText.Email, ParsedText.Domain, ParsedText.Phone, ParsedText.Proxy, ParsedText.TextOnPage }, tree.Select(node => node.Name));
