@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+
 namespace Engine.MultiThreading.WebScraper
 {
     /// <summary>
@@ -6,5 +9,27 @@ namespace Engine.MultiThreading.WebScraper
     public interface IStorageController
     {
         SessionInfo ActiveSessionInfo { get; }
+
+        int TaskSavedStatesInPercents { get; }
+
+        int TaskLoadedStatesInPercents { get; }
+
+        int CreateNewSession(string sessionGroup, string sessionTitle);
+
+        SessionInfo[] LoadSessionsInfo(DateTime startDate, DateTime endDate);
+
+        void LoadSession(int sessionId);
+
+        string GetSessionData(SessionInfo sessionInfo);
+
+        void SaveActiveSession(string settingsXml, IList<string> uniqueIds);
+
+        void CancelActiveSession();
+
+        void CloseSession(bool isAborted);
+
+        void DeleteSession(int sessionId, string extendedStoragePath, string folderForDownloadedPages);
+
+        void Vacuum();
     }
 }

@@ -166,28 +166,38 @@ namespace Engine.MultiThreading.WebScraper
 
         private string _FoundURLsUniqueId
         {
-            get { return null; }
-            set { }
+            get { return (string)contextSettings["FoundURLsUniqueId"]; }
+            set { contextSettings["FoundURLsUniqueId"] = value; }
         }
         public string FoundURLsUniqueId
         {
-            get { return null; }
-            set { }
+            get { return _FoundURLsUniqueId; }
+            set { _FoundURLsUniqueId = value; }
         }
 
-        public string BadURLsUniqueId { get { return null; } set { } }
-        public string KeywordsForSearchEngines { set { } }
-        public SearchCustomDataCollection CustomDataCollection { get { return null; } }
-        public Dictionary<string, string> ParsedDataUniqueIDs { get { return null; } }
-        public IDispatcherStatusReceiver DispatcherStatusReceiver { set { } }
-        public ContextSettings Settings { get { return null; } }
+        public string BadURLsUniqueId { get { return (string)contextSettings["BadURLsUniqueId"]; } set { contextSettings["BadURLsUniqueId"] = value; } }
+        public string KeywordsForSearchEngines { set { keywordsForSearchEngines = value; contextSettings[Consts.SessionSettingNames.KeywordsForSearchEngines] = value; } }
+        public SearchCustomDataCollection CustomDataCollection { get { return searchCustomDataCollection; } }
+        public Dictionary<string, string> ParsedDataUniqueIDs { get { return parsedDataUniqueIDs; } }
+        public IDispatcherStatusReceiver DispatcherStatusReceiver { set { dispatcherStatusReceiver = value; } }
+        public ContextSettings Settings { get { return contextSettings; } }
         /// <summary>
         /// Reads the static storage controller, so every engine reports the same active session.
         /// </summary>
         public SessionInfo ActiveSessionInfo { get { return WebScraperEngine.storageController.ActiveSessionInfo; } }
-        public int TaskSavedStatesInPercents { get { return 0; } }
-        public int TaskLoadedStatesInPercents { get { return 0; } }
-        private static string ExtendedStorage { get { return null; } }
+        public int TaskSavedStatesInPercents { get { return storageController.TaskSavedStatesInPercents; } }
+        public int TaskLoadedStatesInPercents { get { return storageController.TaskLoadedStatesInPercents; } }
+        private static string ExtendedStorage { get { return Properties.Settings.Default.StorageFolder; } }
+
+        /// <summary>
+        /// The last engine created; a constructor asked to check refuses while it is alive.
+        /// </summary>
+        private static WeakReference lastCreatedInstance;
+        /// <summary>
+        /// Unique id of the result table of each parsed-data name.
+        /// </summary>
+        private Dictionary<string, string> parsedDataUniqueIDs = new Dictionary<string, string>();
+        private IDispatcherStatusReceiver dispatcherStatusReceiver;
 
         /// <summary>
         /// Runs once per AppDomain, before the first instance is created or any static member is
@@ -214,6 +224,13 @@ namespace Engine.MultiThreading.WebScraper
 
         public WebScraperEngine()
         {
+            contextSettings = new ContextSettings();
+            searchCustomDataCollection = new SearchCustomDataCollection();
+            if (storageController == null)
+            {
+                storageController = new StorageController();
+            }
+            lastCreatedInstance = new WeakReference(this);
         }
 
         /// <summary>
@@ -222,57 +239,101 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public WebScraperEngine(bool isCheckOneInstanceAlreadyCreated)
         {
+            if (isCheckOneInstanceAlreadyCreated && lastCreatedInstance != null && lastCreatedInstance.IsAlive)
+            {
+                throw new InvalidOperationException("An engine instance has already been created.");
+            }
+            contextSettings = new ContextSettings();
+            searchCustomDataCollection = new SearchCustomDataCollection();
+            if (storageController == null)
+            {
+                storageController = new StorageController();
+            }
+            lastCreatedInstance = new WeakReference(this);
         }
 
         public void Init()
         {
+            CreateUserFolders();
         }
 
+        /// <summary>
+        /// The settings XML (GetXml) saved with the session.
+        /// </summary>
         public string GetSessionData(SessionInfo sessionInfo)
         {
-            return null;
+            return storageController.GetSessionData(sessionInfo);
         }
 
         public SessionInfo[] LoadSessionsInfo(DateTime startDate, DateTime endDate)
         {
-            return null;
+            return storageController.LoadSessionsInfo(startDate, endDate);
         }
 
         public void LoadSession(int sessionId)
         {
+            storageController.LoadSession(sessionId);
+            SetXml(GetSessionData(ActiveSessionInfo));
+            context_SessionId = sessionId;
         }
 
         public void LoadSessionFromFile(string fileName)
         {
+            SetXml(File.ReadAllText(fileName));
         }
 
         public void DeleteSession(int sessionId)
         {
+            storageController.DeleteSession(sessionId, ExtendedStorage, Properties.Settings.Default.FolderForDownloadedPages);
         }
 
         public void Vacuum()
         {
+            storageController.Vacuum();
         }
 
         public int CreateNewSession(string sessionGroup, string sessionTitle)
         {
-            return 0;
+            context_SessionId = storageController.CreateNewSession(sessionGroup, sessionTitle);
+            contextSettings[Consts.SessionSettingNames.SessionId] = context_SessionId;
+            contextSettings[Consts.SessionSettingNames.SessionGroup] = sessionGroup;
+            contextSettings[Consts.SessionSettingNames.SessionTitle] = sessionTitle;
+            InitSessionData();
+            SaveActiveSession();
+            return context_SessionId;
         }
 
+        /// <summary>
+        /// Saves the settings with the ids of the result tables: the found-URL table first, then
+        /// the bad-URL table and the table of each parsed-data name.
+        /// </summary>
         public void SaveActiveSession()
         {
+            List<string> uniqueIds = new List<string> { FoundURLsUniqueId, BadURLsUniqueId };
+            uniqueIds.AddRange(parsedDataUniqueIDs.Values);
+            storageController.SaveActiveSession(GetXml(), uniqueIds);
         }
 
         public void CancelActiveSession()
         {
+            storageController.CancelActiveSession();
         }
 
         public void CloseSession(bool isAborted)
         {
+            SaveActiveSession();
+            storageController.CloseSession(isAborted);
         }
 
+        /// <summary>
+        /// Gives the session a new GUID and new result tables.
+        /// </summary>
         public void InitSessionData()
         {
+            contextSettings[Consts.SessionSettingNames.SessionGuid] = Guid.NewGuid().ToString();
+            FoundURLsUniqueId = Guid.NewGuid().ToString();
+            BadURLsUniqueId = Guid.NewGuid().ToString();
+            parsedDataUniqueIDs.Clear();
         }
 
         /// <summary>
@@ -312,13 +373,53 @@ namespace Engine.MultiThreading.WebScraper
         {
         }
 
+        /// <summary>
+        /// Every setting with its type, the custom data collection (under its setting name) and the
+        /// table id of each parsed-data name.
+        /// </summary>
         public System.String GetXml()
         {
-            return null;
+            contextSettings[Consts.SessionSettingNames.SearchCustomDataCollection] = searchCustomDataCollection.GetXml();
+            System.Xml.XmlDocument xmlDocument = new System.Xml.XmlDocument();
+            System.Xml.XmlElement root = xmlDocument.CreateElement("WebScraperEngine");
+            xmlDocument.AppendChild(root);
+            foreach (KeyValuePair<string, object> setting in contextSettings)
+            {
+                if (setting.Value != null)
+                {
+                    System.Xml.XmlElement element = xmlDocument.CreateElement("Setting");
+                    element.SetAttribute("Name", setting.Key);
+                    element.SetAttribute("Type", setting.Value.GetType().FullName);
+                    element.InnerText = Convert.ToString(setting.Value, System.Globalization.CultureInfo.InvariantCulture);
+                    root.AppendChild(element);
+                }
+            }
+            foreach (KeyValuePair<string, string> parsedData in parsedDataUniqueIDs)
+            {
+                System.Xml.XmlElement element = xmlDocument.CreateElement("ParsedData");
+                element.SetAttribute("Name", parsedData.Key);
+                element.SetAttribute("UniqueId", parsedData.Value);
+                root.AppendChild(element);
+            }
+            return xmlDocument.OuterXml;
         }
 
         public void SetXml(System.String xml)
         {
+            System.Xml.XmlDocument xmlDocument = new System.Xml.XmlDocument();
+            xmlDocument.LoadXml(xml);
+            contextSettings.Clear();
+            foreach (System.Xml.XmlElement element in xmlDocument.DocumentElement.SelectNodes("Setting"))
+            {
+                Type type = Type.GetType(element.GetAttribute("Type"));
+                contextSettings[element.GetAttribute("Name")] = type.IsEnum ? Enum.Parse(type, element.InnerText) : Convert.ChangeType(element.InnerText, type, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            parsedDataUniqueIDs.Clear();
+            foreach (System.Xml.XmlElement element in xmlDocument.DocumentElement.SelectNodes("ParsedData"))
+            {
+                parsedDataUniqueIDs[element.GetAttribute("Name")] = element.GetAttribute("UniqueId");
+            }
+            searchCustomDataCollection.SetXml((string)contextSettings[Consts.SessionSettingNames.SearchCustomDataCollection]);
         }
 
         public void AddToPendingTasks(string refferer, string url)
@@ -329,19 +430,49 @@ namespace Engine.MultiThreading.WebScraper
         {
         }
 
+        /// <summary>
+        /// Creates the user's storage, result, downloaded-pages and batch folders, each under
+        /// CommonAppDataPath unless the user chose one, and names the search-engines file there.
+        /// </summary>
         public static void CreateUserFolders()
         {
+            Properties.Settings settings = Properties.Settings.Default;
+            if (string.IsNullOrEmpty(settings.StorageFolder))
+            {
+                settings.StorageFolder = Path.Combine(CommonAppDataPath, "Storage");
+            }
+            if (string.IsNullOrEmpty(settings.ResultFolder))
+            {
+                settings.ResultFolder = Path.Combine(CommonAppDataPath, "Results");
+            }
+            if (string.IsNullOrEmpty(settings.FolderForDownloadedPages))
+            {
+                settings.FolderForDownloadedPages = Path.Combine(CommonAppDataPath, "Pages");
+            }
+            if (string.IsNullOrEmpty(BatchFolder))
+            {
+                BatchFolder = Path.Combine(CommonAppDataPath, "Batch");
+            }
+            Directory.CreateDirectory(settings.StorageFolder);
+            Directory.CreateDirectory(settings.ResultFolder);
+            Directory.CreateDirectory(settings.FolderForDownloadedPages);
+            Directory.CreateDirectory(BatchFolder);
+            SearchEnginesFile = Path.Combine(CommonAppDataPath, "SearchEngines.xml");
         }
 
         public static string GetResultFolderIncludeSessionGroup(string sessionGroup)
         {
-            return null;
+            string resultFolder = Path.Combine(Properties.Settings.Default.ResultFolder, sessionGroup);
+            Directory.CreateDirectory(resultFolder);
+            return resultFolder;
         }
 
         public static string GetBatchFolderIncludeSessionGroup(string sessionGroup)
         {
             string batchFolder = null;
 
+            batchFolder = Path.Combine(BatchFolder, sessionGroup);
+            Directory.CreateDirectory(batchFolder);
             return batchFolder;
         }
 
@@ -350,9 +481,12 @@ namespace Engine.MultiThreading.WebScraper
             return null;
         }
 
+        /// <summary>
+        /// The session's own copy of the search-engines file, in the storage folder.
+        /// </summary>
         public static string SearchEnginesFileForSession(string sessionGuid)
         {
-            return null;
+            return Path.Combine(ExtendedStorage, sessionGuid + "_" + Path.GetFileName(SearchEnginesFile));
         }
 
         /// <summary>
@@ -368,7 +502,7 @@ namespace Engine.MultiThreading.WebScraper
 
         public static IEnumerable<CommonAddin> GetAvailableAddins()
         {
-            return null;
+            return AddinLoader.LoadedAddins;
         }
 
         private void PendingNew_OnAddNewTaskData(SessionInfo sessionInfo)

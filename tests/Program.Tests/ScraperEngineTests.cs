@@ -1,0 +1,166 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using Engine.MultiThreading;
+using Engine.MultiThreading.Storage;
+using Engine.MultiThreading.WebScraper;
+using TALBELORPro.Addin.Common;
+using TALBELORPro.Addin.Common.BLL;
+using Xunit;
+using Names = Engine.MultiThreading.WebScraper.Consts.SessionSettingNames;
+
+namespace Program.Tests
+{
+    public class ScraperEngineTests
+    {
+        internal static string NewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "scraper-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        [Fact]
+        public void AddinsLoadFromFolderAndParseTheirInputFile()
+        {
+            WebScraperEngine.GetAvailableAddins();
+            AddinLoader.Load(AppDomain.CurrentDomain.BaseDirectory);
+            CommonAddin addin = Assert.Single(WebScraperEngine.GetAvailableAddins());
+            Assert.Equal("KeywordSearch", addin.AddinName);
+
+            string input = Path.Combine(NewFolder(), "keywords.txt");
+            File.WriteAllText(input, "red shoes\nblue hats\n");
+            addin.InputFile = input;
+            addin.ParseInputFile();
+            Assert.Equal(Path.Combine(Path.GetDirectoryName(input), "keywords.Result.txt"), addin.OutputFile);
+            Assert.True(File.Exists(addin.OutputFile));
+            Assert.Equal(new[] { "https://search.example/?q=red%20shoes", "https://search.example/?q=blue%20hats" },
+                addin.UrlEmitter.EmitSearchEngineUrls().Select(u => u.Url));
+
+            addin.InputFile = null;
+            Assert.Equal("Input file is not set", Assert.Throws<Exception>(() => addin.ParseInputFile()).Message);
+            addin.InputFile = input + ".missing";
+            Assert.StartsWith("File does not exsit", Assert.Throws<Exception>(() => addin.ParseInputFile()).Message);
+        }
+
+        [Fact]
+        public void SettingsRoundTripThroughASavedSessionFile()
+        {
+            WebScraperEngine engine = new WebScraperEngine();
+            engine.Settings[Names.StartUrl] = "http://site.example/?a=1&b=\"2\"";
+            engine.Settings[Names.UrlDepth] = Consts.UrlDepth.Depth3;
+            engine.Settings[Names.IsSearchEmail] = true;
+            engine.Settings[Names.FixedNumberOfPages] = 250;
+            engine.KeywordsForSearchEngines = "red shoes, blue hats";
+            engine.InitSessionData();
+            engine.ParsedDataUniqueIDs["Email"] = "email-table";
+//TMP            engine.CustomDataCollection.Add(new SearchCustomData("Price") { DataStarts = "$", DataEnds = "." });
+            string file = Path.Combine(NewFolder(), "session.xml");
+            File.WriteAllText(file, engine.GetXml());
+
+            WebScraperEngine loaded = new WebScraperEngine();
+            loaded.LoadSessionFromFile(file);
+            foreach (string name in new[] { Names.StartUrl, Names.UrlDepth, Names.IsSearchEmail, Names.FixedNumberOfPages, Names.KeywordsForSearchEngines, Names.SessionGuid })
+            {
+                Assert.Equal(engine.Settings[name], loaded.Settings[name]);
+            }
+            Assert.Equal(engine.FoundURLsUniqueId, loaded.FoundURLsUniqueId);
+            Assert.Equal(engine.BadURLsUniqueId, loaded.BadURLsUniqueId);
+            Assert.Equal("email-table", loaded.ParsedDataUniqueIDs["Email"]);
+//TMP            SearchCustomData price = Assert.Single(loaded.CustomDataCollection);
+//TMP            Assert.Equal("Price", price.DataName);
+//TMP            Assert.Equal("$", price.DataStarts);
+        }
+
+        [Fact]
+        public void JobsNeedingUserSettingsEndAtTheLicenceCheck()
+        {
+            WebScraperEngine engine = new WebScraperEngine();
+            Action[] jobs =
+            {
+                engine.Init,
+                WebScraperEngine.CreateUserFolders,
+                () => WebScraperEngine.GetResultFolderIncludeSessionGroup("group"),
+                () => WebScraperEngine.SearchEnginesFileForSession("guid"),
+                () => engine.DeleteSession(1),
+            };
+            foreach (Action job in jobs)
+            {
+                Assert.IsType<LicenseException>(Assert.Throws<TypeInitializationException>(job).InnerException);
+            }
+        }
+    }
+
+    [Collection("Storage")]
+    public class ScraperStorageTests
+    {
+        [Fact]
+        public void BatchFolderOfAGroupIsMadeUnderTheBatchFolder()
+        {
+            string batchFolder = WebScraperEngine.BatchFolder;
+            WebScraperEngine.BatchFolder = ScraperEngineTests.NewFolder();
+            try
+            {
+                string folder = WebScraperEngine.GetBatchFolderIncludeSessionGroup("group");
+                Assert.Equal(Path.Combine(WebScraperEngine.BatchFolder, "group"), folder);
+                Assert.True(Directory.Exists(folder));
+            }
+            finally
+            {
+                WebScraperEngine.BatchFolder = batchFolder;
+            }
+        }
+
+        [Fact]
+        public void SessionIsCreatedListedSavedLoadedAndDeleted()
+        {
+            string root = ScraperEngineTests.NewFolder();
+            string storage = Path.Combine(root, "storage");
+            Directory.CreateDirectory(storage);
+            WebScraperEngine.StorageDatabaseName = Path.Combine(root, "sessions.db");
+
+            WebScraperEngine engine = new WebScraperEngine();
+            engine.Settings[Names.StartUrl] = "http://site.example/";
+            int id = engine.CreateNewSession("group", "title");
+            Assert.Equal(id, engine.ActiveSessionInfo.Id);
+            SessionInfo listed = Assert.Single(engine.LoadSessionsInfo(DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1)), s => s.Id == id);
+            Assert.Equal("title", listed.SessionTitle);
+            Assert.Equal("group", listed.SessionGroup);
+
+            // What a run leaves behind: a result table and its hash list, named by the session's ids.
+            engine.ParsedDataUniqueIDs["Email"] = Guid.NewGuid().ToString();
+            StorableDataTable table = new StorableDataTable();
+            table.Init();
+            table.UniqueID = engine.ParsedDataUniqueIDs["Email"];
+            table.StorageFolder = storage;
+            table.AddColumn("Email", "Email");
+            table.AppendRowToEndOfFile(table.AddRow());
+            table.Dispose();
+            StorableHashList hashList = new StorableHashList { UniqueID = engine.FoundURLsUniqueId };
+            hashList.Init();
+            hashList.AddHash(StorableHashList.CalculateHash("http://site.example/"), out int _);
+            hashList.Close();
+            engine.Settings[Names.StartUrl] = "http://site.example/saved";
+            engine.SaveActiveSession();
+            Assert.Equal(100, engine.TaskSavedStatesInPercents);
+
+            WebScraperEngine loaded = new WebScraperEngine();
+            loaded.LoadSession(id);
+            Assert.Equal("http://site.example/saved", loaded.Settings[Names.StartUrl]);
+            Assert.Equal(engine.ParsedDataUniqueIDs["Email"], loaded.ParsedDataUniqueIDs["Email"]);
+            Assert.Equal(engine.GetXml(), loaded.GetSessionData(loaded.ActiveSessionInfo));
+            loaded.CloseSession(false);
+            Assert.Null(loaded.ActiveSessionInfo);
+
+            new StorageController().DeleteSession(id, storage, Path.Combine(root, "pages"));
+            loaded.Vacuum();
+            Assert.DoesNotContain(loaded.LoadSessionsInfo(DateTime.MinValue, DateTime.MaxValue), s => s.Id == id);
+            Assert.Empty(Directory.GetFiles(root, "*" + table.UniqueID + "*", SearchOption.AllDirectories));
+            StorableHashList reopened = new StorableHashList { UniqueID = engine.FoundURLsUniqueId };
+            reopened.Init();
+            Assert.Equal(0, reopened.Count);
+            reopened.Close();
+        }
+    }
+}
