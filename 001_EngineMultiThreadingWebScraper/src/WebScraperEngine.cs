@@ -257,11 +257,9 @@ namespace Engine.MultiThreading.WebScraper
             CreateUserFolders();
         }
 
-        /// <summary>
-        /// The settings XML (GetXml) saved with the session.
-        /// </summary>
         public string GetSessionData(SessionInfo sessionInfo)
         {
+            // The settings XML (GetXml) saved with the session.
             return storageController.GetSessionData(sessionInfo);
         }
 
@@ -303,12 +301,10 @@ namespace Engine.MultiThreading.WebScraper
             return context_SessionId;
         }
 
-        /// <summary>
-        /// Saves the settings with the ids of the result tables: the found-URL table first, then
-        /// the bad-URL table and the table of each parsed-data name.
-        /// </summary>
         public void SaveActiveSession()
         {
+            // The ids of the result tables go with the settings: the found-URL table first, then
+            // the bad-URL table and the table of each parsed-data name.
             List<string> uniqueIds = new List<string> { FoundURLsUniqueId, BadURLsUniqueId };
             uniqueIds.AddRange(parsedDataUniqueIDs.Values);
             storageController.SaveActiveSession(GetXml(), uniqueIds);
@@ -325,11 +321,9 @@ namespace Engine.MultiThreading.WebScraper
             storageController.CloseSession(isAborted);
         }
 
-        /// <summary>
-        /// Gives the session a new GUID and new result tables.
-        /// </summary>
         public void InitSessionData()
         {
+            // A new GUID and new result tables.
             contextSettings[Consts.SessionSettingNames.SessionGuid] = Guid.NewGuid().ToString();
             FoundURLsUniqueId = Guid.NewGuid().ToString();
             BadURLsUniqueId = Guid.NewGuid().ToString();
@@ -373,12 +367,10 @@ namespace Engine.MultiThreading.WebScraper
         {
         }
 
-        /// <summary>
-        /// Every setting with its type, the custom data collection (under its setting name) and the
-        /// table id of each parsed-data name.
-        /// </summary>
         public System.String GetXml()
         {
+            // Every setting with its type, the custom data collection (under its setting name) and
+            // the table id of each parsed-data name.
             contextSettings[Consts.SessionSettingNames.SearchCustomDataCollection] = searchCustomDataCollection.GetXml();
             System.Xml.XmlDocument xmlDocument = new System.Xml.XmlDocument();
             System.Xml.XmlElement root = xmlDocument.CreateElement("WebScraperEngine");
@@ -430,12 +422,10 @@ namespace Engine.MultiThreading.WebScraper
         {
         }
 
-        /// <summary>
-        /// Creates the user's storage, result, downloaded-pages and batch folders, each under
-        /// CommonAppDataPath unless the user chose one, and names the search-engines file there.
-        /// </summary>
         public static void CreateUserFolders()
         {
+            // The user's storage, result, downloaded-pages and batch folders, each under
+            // CommonAppDataPath unless the user chose one, and the search-engines file there.
             Properties.Settings settings = Properties.Settings.Default;
             if (string.IsNullOrEmpty(settings.StorageFolder))
             {
@@ -481,11 +471,9 @@ namespace Engine.MultiThreading.WebScraper
             return null;
         }
 
-        /// <summary>
-        /// The session's own copy of the search-engines file, in the storage folder.
-        /// </summary>
         public static string SearchEnginesFileForSession(string sessionGuid)
         {
+            // The session's own copy of the search-engines file, in the storage folder.
             return Path.Combine(ExtendedStorage, sessionGuid + "_" + Path.GetFileName(SearchEnginesFile));
         }
 
