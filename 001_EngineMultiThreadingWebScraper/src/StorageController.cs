@@ -23,6 +23,7 @@ namespace Engine.MultiThreading.WebScraper
 
         public int CreateNewSession(string sessionGroup, string sessionTitle)
         {
+            OpenStorage();
             SessionInfo sessionInfo = new SessionInfo { Id = EntityStorage.CreateNewSession(sessionTitle) };
             EntityStorage.LoadSessionInfo(sessionInfo);
             sessionInfo.SessionGroup = sessionGroup;
@@ -33,11 +34,13 @@ namespace Engine.MultiThreading.WebScraper
 
         public SessionInfo[] LoadSessionsInfo(DateTime startDate, DateTime endDate)
         {
+            OpenStorage();
             return EntityStorage.GetSessions(startDate, endDate, string.Empty);
         }
 
         public void LoadSession(int sessionId)
         {
+            OpenStorage();
             TaskLoadedStatesInPercents = 0;
             SessionInfo sessionInfo = new SessionInfo { Id = sessionId };
             EntityStorage.LoadSessionInfo(sessionInfo);
@@ -59,6 +62,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void SaveActiveSession(string settingsXml, IList<string> uniqueIds)
         {
+            OpenStorage();
             TaskSavedStatesInPercents = 0;
             JObject sessionData = new JObject();
             sessionData["my_unique_id"] = uniqueIds[0];
@@ -74,6 +78,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void CancelActiveSession()
         {
+            OpenStorage();
             EntityStorage.ClearAllStatesInSession(ActiveSessionInfo);
             EntityStorage.ActiveSessionInfo = null;
         }
@@ -84,6 +89,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void CloseSession(bool isAborted)
         {
+            OpenStorage();
             ActiveSessionInfo.DateTimeStopped = DateTime.Now;
             if (!isAborted)
             {
@@ -95,12 +101,36 @@ namespace Engine.MultiThreading.WebScraper
 
         public void DeleteSession(int sessionId, string extendedStoragePath, string folderForDownloadedPages)
         {
+            OpenStorage();
             EntityStorage.DeleteSession(sessionId, extendedStoragePath, folderForDownloadedPages);
         }
 
         public void Vacuum()
         {
+            OpenStorage();
             EntityStorage.Vacuum();
+        }
+
+        /// <summary>
+        /// The storage is shared: whoever needs it first opens it, creating or patching the
+        /// database file.
+        /// </summary>
+        private static void OpenStorage()
+        {
+            if (!EntityStorage.StorageProvider.IsOpen())
+            {
+                switch (EntityStorage.StorageProvider.Open())
+                {
+                    case StorageProvider.OpenResult.MustCreateDatabase:
+                        EntityStorage.CreateDatabase();
+                        break;
+                    case StorageProvider.OpenResult.Success:
+                        EntityStorage.ApplyPatches();
+                        break;
+                    default:
+                        throw new InvalidOperationException("The storage database could not be opened.");
+                }
+            }
         }
     }
 }

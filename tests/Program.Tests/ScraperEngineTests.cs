@@ -153,7 +153,10 @@ namespace Program.Tests
             loaded.CloseSession(false);
             Assert.Null(loaded.ActiveSessionInfo);
 
+            Assert.NotEmpty(Directory.GetFiles(root, "*" + table.UniqueID + "*", SearchOption.AllDirectories));
+            string pages = Directory.CreateDirectory(Path.Combine(root, "pages", id.ToString())).FullName;
             new StorageController().DeleteSession(id, storage, Path.Combine(root, "pages"));
+            Assert.False(Directory.Exists(pages));
             loaded.Vacuum();
             Assert.DoesNotContain(loaded.LoadSessionsInfo(DateTime.MinValue, DateTime.MaxValue), s => s.Id == id);
             Assert.Empty(Directory.GetFiles(root, "*" + table.UniqueID + "*", SearchOption.AllDirectories));
