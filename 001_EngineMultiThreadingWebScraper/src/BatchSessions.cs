@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Runtime.CompilerServices;
 using Engine.MultiThreading.Common.FileSystemExtensions;
 using Engine.MultiThreading.Common.StringExtensions;
@@ -125,6 +126,20 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public static void Load()
         {
+            _items.Clear();
+            foreach (string groupFolder in Directory.GetDirectories(WebScraperEngine.BatchFolder))
+            {
+                // An empty filter lists every group.
+                string group = Path.GetFileName(groupFolder);
+                if (_filter.Length > 0 && group != _filter)
+                {
+                    continue;
+                }
+                foreach (string fileName in Directory.GetFiles(WebScraperEngine.GetBatchFolderIncludeSessionGroup(group)))
+                {
+                    _items.Add(new BatchSession(group, fileName));
+                }
+            }
         }
 
         /// <summary>
@@ -133,6 +148,8 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="batchSession">The batch session.</param>
         public static void DeleteSession(BatchSession batchSession)
         {
+            File.Delete(batchSession.FileName);
+            _items.Remove(batchSession);
         }
 
         /// <summary>
@@ -142,6 +159,15 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="fileName">Name of the file.</param>
         public static void AddBatchSession(string group, string fileName)
         {
+            string groupFolder = WebScraperEngine.GetBatchFolderIncludeSessionGroup(group);
+            Directory.CreateDirectory(groupFolder);
+            BatchSession batchSession = new BatchSession(group, Path.Combine(groupFolder, Path.GetFileName(fileName)));
+            File.Copy(fileName, batchSession.FileName, true);
+            _items.Add(batchSession);
+            if (OnSessionAdded != null)
+            {
+                OnSessionAdded(batchSession, EventArgs.Empty);
+            }
         }
 
         /// <summary>
@@ -149,6 +175,10 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public static void Start()
         {
+            // Next walks on from no session, that is from the first one.
+            _isRunning = true;
+            _currentSession = null;
+            Next();
         }
 
         /// <summary>
@@ -156,6 +186,13 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public static void Stop()
         {
+            _isRunning = false;
+            _currentSession = null;
+            _currentSessionResultsFolderName = string.Empty;
+            if (OnStopped != null)
+            {
+                OnStopped(null, EventArgs.Empty);
+            }
         }
 
         /// <summary>
@@ -163,6 +200,19 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public static void Next()
         {
+            if (!_isRunning)
+            {
+                return;
+            }
+            int nextIndex = _items.IndexOf(_currentSession) + 1;
+            if (nextIndex < _items.Count)
+            {
+                StartSession(_items[nextIndex]);
+            }
+            else
+            {
+                Stop();
+            }
         }
 
         /// <summary>
@@ -171,6 +221,15 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="session">The session.</param>
         public static void StartSession(BatchSession session)
         {
+            // Each run of a session gets its own results folder beside the session file.
+            _isRunning = true;
+            _currentSession = session;
+            _currentSessionResultsFolderName = Path.Combine(Path.GetDirectoryName(session.FileName), Path.GetFileNameWithoutExtension(session.FileName) + "_" + DateTime.Now.ToString("yyyyMMdd_HHmmss"));
+            Directory.CreateDirectory(_currentSessionResultsFolderName);
+            if (OnNextSessionMustStarted != null)
+            {
+                OnNextSessionMustStarted(session, EventArgs.Empty);
+            }
         }
 
         /// <summary>
@@ -180,6 +239,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="stringLines">The string lines.</param>
         public static void AppendToResultFile(string resultName, string stringLines)
         {
+            File.AppendAllText(Path.Combine(_currentSessionResultsFolderName, resultName), stringLines + Environment.NewLine);
         }
         #endregion Public methods
     }

@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Runtime.CompilerServices;
 using Engine.MultiThreading.Common.DataTableUtils;
 using Engine.MultiThreading.Common.FileSystemExtensions;
 using Engine.MultiThreading.Common.Interfaces;
 using Engine.MultiThreading.Common.Utilities;
+using Engine.MultiThreading.Storage;
 using Dt = Engine.MultiThreading.Common.DataTableUtils.DataTableFunctions;
 
 namespace Engine.MultiThreading.WebScraper
@@ -39,7 +41,10 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="toDate">To date.</param>
         public DataRecoverer(string extendedStorageFolder, string resultsFolder, DateTime fromDate, DateTime toDate)
         {
-
+            ExtendedStorageFolder = extendedStorageFolder;
+            ResultsFolder = resultsFolder;
+            FromDate = fromDate;
+            ToDate = toDate;
         }
 
         /// <summary>
@@ -47,6 +52,23 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void ExtractData()
         {
+            // Each storable table has one index file in the folder, named by its UniqueID; it is
+            // written whenever a row is added or removed.
+            foreach (string indexFileName in Directory.GetFiles(ExtendedStorageFolder, "*.indexStream"))
+            {
+                DateTime lastWriteTime = File.GetLastWriteTime(indexFileName);
+                if (lastWriteTime < FromDate || lastWriteTime > ToDate)
+                {
+                    continue;
+                }
+                using (StorableDataTable storableDataTable = new StorableDataTable())
+                {
+                    storableDataTable.Init();
+                    storableDataTable.StorageFolder = ExtendedStorageFolder;
+                    storableDataTable.UniqueID = Path.GetFileNameWithoutExtension(indexFileName);
+                    storableDataTable.ExportToFile(Path.Combine(ResultsFolder, storableDataTable.UniqueID + ".txt"), true, false);
+                }
+            }
         }
     }
 }

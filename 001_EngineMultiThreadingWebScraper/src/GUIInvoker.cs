@@ -26,6 +26,15 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="args">The args.</param>
         public static void Invoke(ISynchronizeInvoke synchronizeInvokeObject, Delegate method, params object[] args)
         {
+            // From another thread the call is marshalled to the object's thread and waited for.
+            if (synchronizeInvokeObject.InvokeRequired)
+            {
+                synchronizeInvokeObject.Invoke(method, args);
+            }
+            else
+            {
+                method.DynamicInvoke(args);
+            }
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Runtime.CompilerServices;
+using Engine.MultiThreading.Storage;
 using Engine.MultiThreading.Common.DataTableUtils;
 using Engine.MultiThreading.Common.FileSystemExtensions;
 using Engine.MultiThreading.Common.Interfaces;
@@ -24,6 +25,12 @@ namespace Engine.MultiThreading.WebScraper
         public bool IsEnabledHashList = true;
 
         /// <summary>
+        /// The rows on disk; the hash list maps each item key to its row index.
+        /// </summary>
+        private StorableDataTable storableDataTable = new StorableDataTable();
+        private StorableHashList storableHashList;
+
+        /// <summary>
         /// Gets or sets the list unique ID.
         /// </summary>
         /// <value>The list unique ID.</value>
@@ -33,7 +40,7 @@ namespace Engine.MultiThreading.WebScraper
         /// Gets the items count.
         /// </summary>
         /// <value>The items count.</value>
-        public int ItemsCount { get; }
+        public int ItemsCount { get { return storableDataTable.TotalItemsCount; } }
 
         /// <summary>
         /// One lock object per table, so locking it only blocks other users of the same instance.
@@ -44,31 +51,31 @@ namespace Engine.MultiThreading.WebScraper
         /// Gets the rows.
         /// </summary>
         /// <value>The rows.</value>
-        public DataRowCollection Rows { get; }
+        public DataRowCollection Rows { get { return storableDataTable.Rows; } }
 
         /// <summary>
         /// Gets the columns.
         /// </summary>
         /// <value>The columns.</value>
-        public DataColumnCollection Columns { get; }
+        public DataColumnCollection Columns { get { return storableDataTable.Columns; } }
 
         /// <summary>
         /// Sets the filter.
         /// </summary>
         /// <value>The filter.</value>
-        public string Filter { set { } }
+        public string Filter { set { storableDataTable.Filter = value; } }
 
         /// <summary>
         /// Gets the table.
         /// </summary>
         /// <value>The table.</value>
-        public DataTable Table { get; }
+        public DataTable Table { get { return storableDataTable.Table; } }
 
         /// <summary>
         /// Sets the forced storage folder.
         /// </summary>
         /// <value>The forced storage folder.</value>
-        public string ForcedStorageFolder { set { } }
+        public string ForcedStorageFolder { set { storableDataTable.ForcedStorageFolder = value; } }
 
         #region Public constructors
 
@@ -88,6 +95,22 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void Init()
         {
+            // A table given a ListUniqueID reopens the files and hash list of that ID.
+            storableDataTable.Init();
+            if (string.IsNullOrEmpty(ListUniqueID))
+            {
+                ListUniqueID = storableDataTable.UniqueID;
+            }
+            storableDataTable.UniqueID = ListUniqueID;
+            storableDataTable.StorageFolder = (string)EntityStorage.StorageProvider.Settings[StorageConsts.Setting.Name.ExtendedStorage];
+            storableDataTable.AddColumn(ServiceDataColumns.KeyColumnName, ServiceDataColumns.KeyColumnName);
+            storableDataTable.AddColumn(ServiceDataColumns.ParentItemIndexColumnName, ServiceDataColumns.ParentItemIndexColumnName);
+            if (IsEnabledHashList)
+            {
+                storableHashList = new StorableHashList();
+                storableHashList.UniqueID = ListUniqueID;
+                storableHashList.Init();
+            }
         }
 
         /// <summary>
@@ -98,7 +121,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>Colun</returns>
         public DataColumn AddColumn(string columnName, string columnCaption)
         {
-            return null;
+            return storableDataTable.AddColumn(columnName, columnCaption);
         }
 
         /// <summary>
@@ -110,7 +133,24 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>0</returns>
         public int AddItem(string key, string parentItemIndex, List<string> values)
         {
-            return 0;
+            int id;
+            // A key already in the hash list is refused.
+            if (IsEnabledHashList && !storableHashList.AddHash(key, out id))
+            {
+                return -1;
+            }
+            int itemIndex;
+            lock (_exportLocker)
+            {
+                DataRow newRow = Table.NewRow();
+                CreateDataRow(newRow, key, parentItemIndex, values);
+                itemIndex = storableDataTable.AppendRowToEndOfFile(newRow);
+            }
+            if (IsEnabledHashList)
+            {
+                storableHashList.UpdateHashValue(key, itemIndex.ToString());
+            }
+            return itemIndex;
         }
 
         /// <summary>
@@ -119,6 +159,12 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="hashValue">The hash value.</param>
         public void RemoveItem(string hashValue)
         {
+            string itemIndex;
+            if (storableHashList.ContainsHash(hashValue, out itemIndex))
+            {
+                storableDataTable.RemoveRow(int.Parse(itemIndex));
+                storableHashList.DeleteHash(hashValue);
+            }
         }
 
         /// <summary>
@@ -129,8 +175,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns><c>true</c> if XXXX, <c>false</c> otherwise</returns>
         public bool AddHashValueToHashList(string hashValue, out int id)
         {
-            id = 0;
-            return true;
+            return storableHashList.AddHash(hashValue, out id);
         }
 
         /// <summary>
@@ -140,6 +185,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="value">The value.</param>
         public void UpdateHashValue(string hash, string value)
         {
+            storableHashList.UpdateHashValue(hash, value);
         }
         /// <summary>
         /// Containses the hash.
@@ -148,7 +194,8 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns><c>true</c> if XXXX, <c>false</c> otherwise</returns>
         public bool ContainsHash(string hashValue)
         {
-            return true;
+            string value;
+            return storableHashList.ContainsHash(hashValue, out value);
         }
 
         /// <summary>
@@ -156,6 +203,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void OpenStreams()
         {
+            storableDataTable.OpenStreamsIfNeed();
         }
 
         /// <summary>
@@ -166,7 +214,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns><c>true</c> if [is already loaded rows] [the specified start row index]; otherwise, <c>false</c>.</returns>
         public bool IsAlreadyLoadedRows(int startRowIndex, int endRowIndex)
         {
-            return true;
+            return storableDataTable.RowCount > 0 && startRowIndex >= storableDataTable.LoadedStartRowIndex && endRowIndex <= storableDataTable.LoadedEndRowIndex;
         }
 
         /// <summary>
@@ -178,6 +226,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="shouldReplaceNonPrintableCharacters">if set to <c>true</c> [should replace non printable characters].</param>
         public void Load(int startRowIndex, int endRowIndex, int trimLength, bool shouldReplaceNonPrintableCharacters)
         {
+            storableDataTable.Load(startRowIndex, endRowIndex, trimLength, shouldReplaceNonPrintableCharacters);
         }
 
         /// <summary>
@@ -188,6 +237,12 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="values">The values.</param>
         public void SaveDataRow(string key, string parentItemIndex, List<string> values)
         {
+            lock (_exportLocker)
+            {
+                DataRow newRow = Table.NewRow();
+                CreateDataRow(newRow, key, parentItemIndex, values);
+                storableDataTable.AppendRowToEndOfFile(newRow);
+            }
         }
 
         /// <summary>
@@ -195,6 +250,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void CloseStreams()
         {
+            storableDataTable.CloseStreams();
         }
 
         /// <summary>
@@ -204,7 +260,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>Dictionary values</returns>
         public Dictionary<string, string> GetItemByIndex(int itemIndex)
         {
-            return null;
+            return storableDataTable.GetItemFromFileByIndex(itemIndex);
         }
 
         /// <summary>
@@ -214,7 +270,8 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>Dictionary values</returns>
         public Dictionary<string, string> GetItemByKey(string itemKey)
         {
-            return null;
+            string itemIndex;
+            return storableHashList.ContainsHash(itemKey, out itemIndex) ? GetItemByIndex(int.Parse(itemIndex)) : null;
         }
 
         /// <summary>
@@ -232,7 +289,10 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>ResultsStorableDataTable</returns>
         public static ResultsStorableDataTable CreateDefaultObject()
         {
-            return null;
+            ResultsStorableDataTable resultsStorableDataTable = new ResultsStorableDataTable();
+            resultsStorableDataTable.Init();
+            resultsStorableDataTable.AddColumn(ServiceDataColumns.DefaultColumnName, ServiceDataColumns.DefaultColumnName);
+            return resultsStorableDataTable;
         }
 
         #endregion Public methods
@@ -248,6 +308,13 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="values">The values.</param>
         private void CreateDataRow(DataRow newRow, string key, string parentItemIndex, List<string> values)
         {
+            // The values fill the columns after the two service columns, in order.
+            newRow[ServiceDataColumns.KeyColumnName] = key;
+            newRow[ServiceDataColumns.ParentItemIndexColumnName] = parentItemIndex;
+            for (int i = 0; i < values.Count; i++)
+            {
+                newRow[i + 2] = values[i];
+            }
         }
 
         /// <summary>
@@ -255,6 +322,11 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void Dispose()
         {
+            storableDataTable.Dispose();
+            if (storableHashList != null)
+            {
+                storableHashList.Dispose();
+            }
         }
 
         #endregion Private methods

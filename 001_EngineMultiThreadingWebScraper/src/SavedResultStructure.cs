@@ -61,6 +61,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public SavedResultStructure()
         {
+            Clear();
         }
 
         #endregion Public constructors
@@ -72,6 +73,14 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void Clear()
         {
+            FieldTitles = new List<string>();
+            SaveRemoveLineBreaks = false;
+            SaveDoubleQuotes = false;
+            SaveAppendToFile = false;
+            UseSingleLineMerge = false;
+            LastSavedFileName = string.Empty;
+            ExportToExcelFile = false;
+            SplitSize = 0;
         }
 
         /// <summary>
@@ -80,7 +89,23 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>XML</returns>
         public string GetXml()
         {
-            return null;
+            XmlDocument xmlDocument = new XmlDocument();
+            XmlElement root = xmlDocument.CreateElement("SavedResultStructure");
+            xmlDocument.AppendChild(root);
+            root.SetAttribute("SaveRemoveLineBreaks", SaveRemoveLineBreaks.ToString());
+            root.SetAttribute("SaveDoubleQuotes", SaveDoubleQuotes.ToString());
+            root.SetAttribute("SaveAppendToFile", SaveAppendToFile.ToString());
+            root.SetAttribute("UseSingleLineMerge", UseSingleLineMerge.ToString());
+            root.SetAttribute("LastSavedFileName", LastSavedFileName);
+            root.SetAttribute("ExportToExcelFile", ExportToExcelFile.ToString());
+            root.SetAttribute("SplitSize", SplitSize.ToString());
+            foreach (string fieldTitle in FieldTitles)
+            {
+                XmlElement field = xmlDocument.CreateElement("FieldTitle");
+                field.SetAttribute("Title", fieldTitle);
+                root.AppendChild(field);
+            }
+            return xmlDocument.OuterXml;
         }
 
         /// <summary>
@@ -89,6 +114,21 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="xml">The XML.</param>
         public void SetXml(string xml)
         {
+            Clear();
+            XmlDocument xmlDocument = new XmlDocument();
+            xmlDocument.LoadXml(xml);
+            XmlElement root = xmlDocument.DocumentElement;
+            SaveRemoveLineBreaks = GetXmlValue(root.Attributes["SaveRemoveLineBreaks"], SaveRemoveLineBreaks);
+            SaveDoubleQuotes = GetXmlValue(root.Attributes["SaveDoubleQuotes"], SaveDoubleQuotes);
+            SaveAppendToFile = GetXmlValue(root.Attributes["SaveAppendToFile"], SaveAppendToFile);
+            UseSingleLineMerge = GetXmlValue(root.Attributes["UseSingleLineMerge"], UseSingleLineMerge);
+            LastSavedFileName = GetXmlValue(root.Attributes["LastSavedFileName"], LastSavedFileName);
+            ExportToExcelFile = GetXmlValue(root.Attributes["ExportToExcelFile"], ExportToExcelFile);
+            SplitSize = GetXmlValue(root.Attributes["SplitSize"], SplitSize);
+            foreach (XmlElement field in root.GetElementsByTagName("FieldTitle"))
+            {
+                FieldTitles.Add(GetXmlValue(field.Attributes["Title"], string.Empty));
+            }
         }
 
         #endregion Public methods
@@ -103,7 +143,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>XML Value</returns>
         private string GetXmlValue(XmlAttribute xmlAttribute, string defaultValue)
         {
-            return null;
+            return xmlAttribute == null ? defaultValue : xmlAttribute.Value;
         }
 
         /// <summary>
@@ -114,7 +154,8 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>XML Value</returns>
         private bool GetXmlValue(XmlAttribute xmlAttribute, bool defaultValue)
         {
-            return true;
+            bool value;
+            return xmlAttribute != null && bool.TryParse(xmlAttribute.Value, out value) ? value : defaultValue;
         }
 
         /// <summary>
@@ -125,7 +166,8 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>XML Value</returns>
         private int GetXmlValue(XmlAttribute xmlAttribute, int defaultValue)
         {
-            return 0;
+            int value;
+            return xmlAttribute != null && int.TryParse(xmlAttribute.Value, out value) ? value : defaultValue;
         }
         #endregion Private methods
     }

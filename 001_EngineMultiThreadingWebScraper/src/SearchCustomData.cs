@@ -1,4 +1,6 @@
 using EO.WebBrowser;
+using System.Text.RegularExpressions;
+using System.Xml;
 
 namespace Engine.MultiThreading.WebScraper
 {
@@ -11,7 +13,11 @@ namespace Engine.MultiThreading.WebScraper
         /// Gets the data block as reg exp
         /// </summary>
         /// <value>The data block as reg exp.</value>
-        public string DataBlockAsRegExp { get; }
+        public string DataBlockAsRegExp
+        {
+            // The block runs from DataStarts to the nearest DataEnds; across lines only when IsMatchNewLine.
+            get { return (IsMatchCase ? "" : "(?i)") + (IsMatchNewLine ? "(?s)" : "") + Regex.Escape(DataStarts) + ".*?" + Regex.Escape(DataEnds); }
+        }
 
         /// <summary>
         /// If true, the ScrappedDataForm can request append posibility of this instance
@@ -22,7 +28,10 @@ namespace Engine.MultiThreading.WebScraper
         /// Gets the contains as reg exp
         /// </summary>
         /// <value>The contains as reg exp.</value>
-        public string ContainsAsRegExp { get; }
+        public string ContainsAsRegExp
+        {
+            get { return (IsMatchCase ? "" : "(?i)") + Regex.Escape(DataContains); }
+        }
 
         /// <summary>
         /// User defined name that must be unique
@@ -77,6 +86,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public SearchCustomData()
         {
+            DataName = DataStarts = DataContains = DataEnds = string.Empty;
         }
 
         /// <summary>
@@ -85,6 +95,8 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="dataName">Name of the data.</param>
         public SearchCustomData(string dataName)
         {
+            DataStarts = DataContains = DataEnds = string.Empty;
+            DataName = dataName;
         }
 
         #endregion Public constructors
@@ -97,7 +109,19 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>XML</returns>
         public string GetXml()
         {
-            return null;
+            XmlDocument xmlDocument = new XmlDocument();
+            XmlElement root = xmlDocument.CreateElement("SearchCustomData");
+            xmlDocument.AppendChild(root);
+            root.SetAttribute("DataName", DataName);
+            root.SetAttribute("IsMatchCase", IsMatchCase.ToString());
+            root.SetAttribute("IsMatchNewLine", IsMatchNewLine.ToString());
+            root.SetAttribute("IsRemoveHtmlTags", IsRemoveHtmlTags.ToString());
+            root.SetAttribute("IsRemoveDuplicates", IsRemoveDuplicates.ToString());
+            root.SetAttribute("IsGetRedirectedUrl", IsGetRedirectedUrl.ToString());
+            root.SetAttribute("DataStarts", DataStarts);
+            root.SetAttribute("DataContains", DataContains);
+            root.SetAttribute("DataEnds", DataEnds);
+            return xmlDocument.OuterXml;
         }
 
         /// <summary>
@@ -106,6 +130,18 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="xml">The XML.</param>
         public void SetXml(string xml)
         {
+            XmlDocument xmlDocument = new XmlDocument();
+            xmlDocument.LoadXml(xml);
+            XmlElement root = xmlDocument.DocumentElement;
+            DataName = root.GetAttribute("DataName");
+            IsMatchCase = bool.Parse(root.GetAttribute("IsMatchCase"));
+            IsMatchNewLine = bool.Parse(root.GetAttribute("IsMatchNewLine"));
+            IsRemoveHtmlTags = bool.Parse(root.GetAttribute("IsRemoveHtmlTags"));
+            IsRemoveDuplicates = bool.Parse(root.GetAttribute("IsRemoveDuplicates"));
+            IsGetRedirectedUrl = bool.Parse(root.GetAttribute("IsGetRedirectedUrl"));
+            DataStarts = root.GetAttribute("DataStarts");
+            DataContains = root.GetAttribute("DataContains");
+            DataEnds = root.GetAttribute("DataEnds");
         }
 
         #endregion Public methods

@@ -1,5 +1,6 @@
 using Core2.Utils;
 using Engine.MultiThreading.Web;
+using System.Text.RegularExpressions;
 
 namespace Engine.MultiThreading.WebScraper
 {
@@ -18,17 +19,37 @@ namespace Engine.MultiThreading.WebScraper
         public string RegexPatternBefore { get; private set; }
         public string RegexGUIPatternBefore
         {
-            get { return null; }
+            get { return ToGUIPattern(RegexPatternBefore); }
         }
         public string RegexPatternAfter { get; private set; }
         public string RegexGUIPatternAfter
         {
-            get { return null; }
+            get { return ToGUIPattern(RegexPatternAfter); }
         }
         public string RegexPattern { get; private set; }
 
         public VisualExpressionBuilderResult(string regexPatternBefore, string regexPatternAfter)
         {
+            RegexPatternBefore = ToRegexPattern(regexPatternBefore);
+            RegexPatternAfter = ToRegexPattern(regexPatternAfter);
+            // The data between the two parts is the text up to the next tag.
+            RegexPattern = RegexPatternBefore + "(" + patternNotTagSymbol + ")" + RegexPatternAfter;
+        }
+
+        /// <summary>
+        /// Text is matched literally; a tag keeps its name but takes any attributes.
+        /// </summary>
+        private static string ToRegexPattern(string part)
+        {
+            return Regex.Replace(part, @"<(/?\w+)[^>]*>|[^<]+|<", m => m.Groups[1].Success ? "<" + m.Groups[1].Value + patternNotTagCloseBracket + ">" : Regex.Escape(m.Value));
+        }
+
+        /// <summary>
+        /// For display: every run that the pattern leaves open is shown as '*', the rest as plain text.
+        /// </summary>
+        private static string ToGUIPattern(string pattern)
+        {
+            return Regex.Unescape(pattern.Replace(patternNotTagCloseBracket, "*"));
         }
     }
 }

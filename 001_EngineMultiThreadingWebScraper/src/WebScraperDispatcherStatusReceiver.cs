@@ -16,22 +16,27 @@ namespace Engine.MultiThreading.WebScraper
 
         public WebScraperDispatcherStatusReceiver(IDispatcherStatusReceiverGUI guiObject)
         {
+            gui = guiObject;
         }
 
         public void OnBeforeStart(object sender, EventArgs e)
         {
+            GUIInvoker.Invoke(gui, new EventHandler(gui.OnBeforeStart), sender, e);
         }
 
         public void OnAfterFinish(object sender, EventArgs e)
         {
+            GUIInvoker.Invoke(gui, new EventHandler(gui.OnAfterFinish), sender, e);
         }
 
         public void OnAfterAbort(object sender, EventArgs e)
         {
+            GUIInvoker.Invoke(gui, new EventHandler(gui.OnAfterAbort), sender, e);
         }
 
         public void OnGetStatusInfo(DispatcherStatusInfo statusInfo)
         {
+            GUIInvoker.Invoke(gui, new Action<DispatcherStatusInfo>(gui.OnGetStatusInfo), statusInfo);
         }
     }
 }
