@@ -66,6 +66,11 @@ namespace Engine.MultiThreading.WebScraper
                     storableDataTable.Init();
                     storableDataTable.StorageFolder = ExtendedStorageFolder;
                     storableDataTable.UniqueID = Path.GetFileNameWithoutExtension(indexFileName);
+                    // The column names that ResultsStorableDataTable keeps beside the index.
+                    foreach (string columnName in File.ReadAllLines(indexFileName + ".columns"))
+                    {
+                        storableDataTable.AddColumn(columnName, columnName);
+                    }
                     storableDataTable.ExportToFile(Path.Combine(ResultsFolder, storableDataTable.UniqueID + ".txt"), true, false);
                 }
             }

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using Engine.MultiThreading.Export;
 using Engine.MultiThreading.Storage;
 using Engine.MultiThreading.Common.DataTableUtils;
 using Engine.MultiThreading.Common.FileSystemExtensions;
@@ -25,7 +28,7 @@ namespace Engine.MultiThreading.WebScraper
         public bool IsEnabledHashList = true;
 
         /// <summary>
-        /// The rows on disk; the hash list maps each item key to its row index.
+        /// The rows on disk, and the keys of the items added while IsEnabledHashList.
         /// </summary>
         private StorableDataTable storableDataTable = new StorableDataTable();
         private StorableHashList storableHashList;
@@ -103,8 +106,8 @@ namespace Engine.MultiThreading.WebScraper
             }
             storableDataTable.UniqueID = ListUniqueID;
             storableDataTable.StorageFolder = (string)EntityStorage.StorageProvider.Settings[StorageConsts.Setting.Name.ExtendedStorage];
-            storableDataTable.AddColumn(ServiceDataColumns.KeyColumnName, ServiceDataColumns.KeyColumnName);
-            storableDataTable.AddColumn(ServiceDataColumns.ParentItemIndexColumnName, ServiceDataColumns.ParentItemIndexColumnName);
+            AddColumn(ServiceDataColumns.KeyColumnName, ServiceDataColumns.KeyColumnName);
+            AddColumn(ServiceDataColumns.ParentItemIndexColumnName, ServiceDataColumns.ParentItemIndexColumnName);
             if (IsEnabledHashList)
             {
                 storableHashList = new StorableHashList();
@@ -121,7 +124,15 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>Colun</returns>
         public DataColumn AddColumn(string columnName, string columnCaption)
         {
-            return storableDataTable.AddColumn(columnName, columnCaption);
+            DataColumn column = storableDataTable.AddColumn(columnName, columnCaption);
+            // The files do not hold the columns: their names are kept beside the index, so that
+            // DataRecoverer can reopen the table.
+            if (storableDataTable.StorageFolder.Length > 0)
+            {
+                Directory.CreateDirectory(storableDataTable.StorageFolder);
+            }
+            File.WriteAllLines(storableDataTable.StorageIndexFileName + ".columns", Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            return column;
         }
 
         /// <summary>
@@ -139,18 +150,12 @@ namespace Engine.MultiThreading.WebScraper
             {
                 return -1;
             }
-            int itemIndex;
             lock (_exportLocker)
             {
                 DataRow newRow = Table.NewRow();
                 CreateDataRow(newRow, key, parentItemIndex, values);
-                itemIndex = storableDataTable.AppendRowToEndOfFile(newRow);
+                return storableDataTable.AppendRowToEndOfFile(newRow);
             }
-            if (IsEnabledHashList)
-            {
-                storableHashList.UpdateHashValue(key, itemIndex.ToString());
-            }
-            return itemIndex;
         }
 
         /// <summary>
@@ -159,10 +164,13 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="hashValue">The hash value.</param>
         public void RemoveItem(string hashValue)
         {
-            string itemIndex;
-            if (storableHashList.ContainsHash(hashValue, out itemIndex))
+            int itemIndex = IndexOfKey(hashValue);
+            if (itemIndex >= 0)
             {
-                storableDataTable.RemoveRow(int.Parse(itemIndex));
+                storableDataTable.RemoveRow(itemIndex);
+            }
+            if (IsEnabledHashList)
+            {
                 storableHashList.DeleteHash(hashValue);
             }
         }
@@ -270,8 +278,8 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>Dictionary values</returns>
         public Dictionary<string, string> GetItemByKey(string itemKey)
         {
-            string itemIndex;
-            return storableHashList.ContainsHash(itemKey, out itemIndex) ? GetItemByIndex(int.Parse(itemIndex)) : null;
+            int itemIndex = IndexOfKey(itemKey);
+            return itemIndex >= 0 ? GetItemByIndex(itemIndex) : null;
         }
 
         /// <summary>
@@ -281,6 +289,20 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="isExportWithParent">if set to <c>true</c> [is export with parent].</param>
         public void Export(string fileName, bool isExportWithParent)
         {
+            lock (_exportLocker)
+            {
+                OpenStreams();
+                if (ItemsCount > 0)
+                {
+                    Load(0, ItemsCount - 1, 0, false);
+                }
+                // Every column but the key, and the parent index only when asked for.
+                List<string> columnNames = Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => n != ServiceDataColumns.KeyColumnName && (isExportWithParent || n != ServiceDataColumns.ParentItemIndexColumnName)).ToList();
+                using (AsyncExcelFileCreator excelFileCreator = new AsyncExcelFileCreator(fileName))
+                {
+                    new DataTableMerger().Merge(null, false, ServiceDataColumns.KeyColumnName, ServiceDataColumns.ParentItemIndexColumnName, Table, columnNames, new DataTable[0], excelFileCreator);
+                }
+            }
         }
 
         /// <summary>
@@ -298,6 +320,23 @@ namespace Engine.MultiThreading.WebScraper
         #endregion Public methods
 
         #region Private methods
+
+        /// <summary>
+        /// Index of the item with the key, or -1. Removing an item moves the later ones up, so the
+        /// rows are searched rather than remembered.
+        /// </summary>
+        private int IndexOfKey(string key)
+        {
+            OpenStreams();
+            for (int i = ItemsCount - 1; i >= 0; i--)
+            {
+                if (GetItemByIndex(i)[ServiceDataColumns.KeyColumnName] == key)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
 
         /// <summary>
         /// Creates the data row.

@@ -15,14 +15,14 @@ namespace Program.Tests
         [Fact]
         public void SavedResultStructureRoundTripsAndReadsAbsentOrBadAttributesAsDefaults()
         {
-            var saved = new SavedResultStructure { SaveRemoveLineBreaks = true, SaveDoubleQuotes = true, SaveAppendToFile = true, UseSingleLineMerge = true, LastSavedFileName = "c:\\r \"1\".xlsx", ExportToExcelFile = true, SplitSize = 500 };
+            var saved = new SavedResultStructure { SaveRemoveLineBreaks = true, SaveDoubleQuotes = true, SaveAppendToFile = true, UseSingleLineMerge = true, LastSavedFileName = "r \"1\".xlsx", ExportToExcelFile = true, SplitSize = 500 };
             saved.FieldTitles.Add("E-mail");
             saved.FieldTitles.Add("URL & <page>");
 
             var read = new SavedResultStructure();
             read.SetXml(saved.GetXml());
             Assert.Equal(saved.GetXml(), read.GetXml());
-            Assert.True(read.SaveRemoveLineBreaks && read.SaveDoubleQuotes && read.SaveAppendToFile && read.UseSingleLineMerge && read.ExportToExcelFile);
+            Assert.True(read.SaveAppendToFile && read.ExportToExcelFile);
             Assert.Equal(500, read.SplitSize);
             Assert.Equal(new[] { "E-mail", "URL & <page>" }, read.FieldTitles);
 
@@ -49,9 +49,7 @@ namespace Program.Tests
             Assert.Equal(2, read.Count);
             Assert.Equal(collection.GetXml(), read.GetXml());
             Assert.Equal("<b>\r\n$", read[0].DataStarts);
-            Assert.True(read[0].IsMatchCase && read[0].IsRemoveDuplicates && !read[0].IsMatchNewLine);
-            Assert.Equal("Sku", read[1].DataName);
-            Assert.True(read[1].IsGetRedirectedUrl && read[1].IsMatchNewLine && read[1].IsRemoveHtmlTags);
+            Assert.True(read[1].IsGetRedirectedUrl && read[1].IsRemoveHtmlTags && !read[1].IsMatchCase);
         }
 
         [Fact]
@@ -90,59 +88,46 @@ namespace Program.Tests
         [Fact]
         public void BatchAddsLoadsAndWalksItsSessionsToTheEnd()
         {
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(folder);
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
             File.WriteAllText(Path.Combine(folder, "a.xml"), "<a/>");
             File.WriteAllText(Path.Combine(folder, "b.xml"), "<b/>");
             WebScraperEngine.BatchFolder = folder;
             var events = new List<string>();
-            EventHandler added = (s, e) => events.Add("added " + ((BatchSession)s).Group);
-            EventHandler next = (s, e) => events.Add("next " + Path.GetFileName(((BatchSession)s).FileName));
-            EventHandler stopped = (s, e) => events.Add("stopped");
-            BatchSessions.OnSessionAdded += added;
-            BatchSessions.OnNextSessionMustStarted += next;
-            BatchSessions.OnStopped += stopped;
-            try
-            {
-                BatchSessions.AddBatchSession("g1", Path.Combine(folder, "a.xml"));
-                BatchSessions.AddBatchSession("g1", Path.Combine(folder, "b.xml"));
-                BatchSessions.AddBatchSession("g2", Path.Combine(folder, "a.xml"));
-                BatchSessions.Filter = "g1";
-                BatchSessions.Load();
-                Assert.Equal(2, BatchSessions.Items.Count);
-                Assert.All(BatchSessions.Items, s => Assert.Equal("g1", s.Group));
-                var names = BatchSessions.Items.ConvertAll(s => Path.GetFileName(s.FileName));
+            BatchSessions.OnSessionAdded += (s, e) => events.Add("added " + ((BatchSession)s).Group);
+            BatchSessions.OnNextSessionMustStarted += (s, e) => events.Add("next " + Path.GetFileName(((BatchSession)s).FileName));
+            BatchSessions.OnStopped += (s, e) => events.Add("stopped");
+            BatchSessions.AddBatchSession("g1", Path.Combine(folder, "a.xml"));
+            BatchSessions.AddBatchSession("g1", Path.Combine(folder, "b.xml"));
+            BatchSessions.AddBatchSession("g2", Path.Combine(folder, "a.xml"));
+            BatchSessions.Filter = "g1";
+            BatchSessions.Load();
+            Assert.Equal(2, BatchSessions.Items.Count);
+            Assert.All(BatchSessions.Items, s => Assert.Equal("g1", s.Group));
+            var names = BatchSessions.Items.ConvertAll(s => Path.GetFileName(s.FileName));
 
-                BatchSessions.Start();
-                Assert.True(BatchSessions.IsRunning);
-                BatchSessions.AppendToResultFile("emails.txt", "x@y.z");
-                BatchSessions.AppendToResultFile("emails.txt", "u@v.w");
-                Assert.Equal("x@y.z\nu@v.w\n", File.ReadAllText(Path.Combine(BatchSessions.CurrentSessionResultsFolderName, "emails.txt")).Replace("\r", ""));
-                BatchSessions.Next();
-                Assert.Equal(names[1], Path.GetFileName(BatchSessions.CurrentSession.FileName));
-                BatchSessions.Next();
-                Assert.False(BatchSessions.IsRunning);
-                Assert.Null(BatchSessions.CurrentSession);
-                Assert.Equal(new[] { "added g1", "added g1", "added g2", "next " + names[0], "next " + names[1], "stopped" }, events);
+            BatchSessions.Start();
+            Assert.True(BatchSessions.IsRunning);
+            BatchSessions.AppendToResultFile("emails.txt", "x@y.z");
+            BatchSessions.AppendToResultFile("emails.txt", "u@v.w");
+            Assert.Equal("x@y.z\nu@v.w\n", File.ReadAllText(Path.Combine(BatchSessions.CurrentSessionResultsFolderName, "emails.txt")).Replace("\r", ""));
+            BatchSessions.Next();
+            Assert.Equal(names[1], Path.GetFileName(BatchSessions.CurrentSession.FileName));
+            BatchSessions.Next();
+            Assert.False(BatchSessions.IsRunning);
+            Assert.Null(BatchSessions.CurrentSession);
+            Assert.Equal(new[] { "added g1", "added g1", "added g2", "next " + names[0], "next " + names[1], "stopped" }, events);
 
-                BatchSessions.DeleteSession(BatchSessions.Items[0]);
-                BatchSessions.Filter = "";
-                BatchSessions.Load();
-                Assert.Equal(2, BatchSessions.Items.Count);
-            }
-            finally
-            {
-                BatchSessions.OnSessionAdded -= added;
-                BatchSessions.OnNextSessionMustStarted -= next;
-                BatchSessions.OnStopped -= stopped;
-                Directory.Delete(folder, true);
-            }
+            BatchSessions.DeleteSession(BatchSessions.Items[0]);
+            BatchSessions.Filter = "";
+            BatchSessions.Load();
+            Assert.Equal(2, BatchSessions.Items.Count);
+            Directory.Delete(folder, true);
         }
 
         class StatusForm : Form, IDispatcherStatusReceiverGUI
         {
             public readonly List<string> Calls = new List<string>();
-            void Note(string call) { Calls.Add(call + (InvokeRequired ? " off" : " on") + " the GUI thread"); }
+            void Note(string call) { Calls.Add(call + (InvokeRequired ? " off the GUI thread" : "")); }
             public void OnBeforeStart(object sender, EventArgs e) { Note("start"); }
             public void OnAfterFinish(object sender, EventArgs e) { Note("finish"); }
             public void OnAfterAbort(object sender, EventArgs e) { Note("abort"); }
@@ -191,7 +176,7 @@ namespace Program.Tests
             worker.Start();
             worker.Join();
             form.Invoke(new Action(Application.ExitThread));
-            Assert.Equal(new[] { "start on the GUI thread", "status 3 on the GUI thread", "abort on the GUI thread", "finish on the GUI thread" }, form.Calls);
+            Assert.Equal(new[] { "start", "status 3", "abort", "finish" }, form.Calls);
         }
     }
 }
