@@ -475,7 +475,7 @@ namespace Engine.MultiThreading.Storage
         public static void DeleteFiles(string storageFolder, string dataTableUniqueUID)
         {
             var names = new StorableDataTable { StorageFolder = storageFolder, UniqueID = dataTableUniqueUID };
-            foreach (var file in new[] { names.StorageIndexFileName, names.StorageIndexFilterFileName, names.StorageIndexDeleteFileName })
+            foreach (var file in new[] { names.StorageIndexFileName, names.StorageIndexFilterFileName, names.StorageIndexDeleteFileName, names.StorageIndexFileName + ".columns" })
             {
                 if (File.Exists(file))
                 {
