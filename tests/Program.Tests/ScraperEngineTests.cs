@@ -55,7 +55,7 @@ namespace Program.Tests
             engine.KeywordsForSearchEngines = "red shoes, blue hats";
             engine.InitSessionData();
             engine.ParsedDataUniqueIDs["Email"] = "email-table";
-//TMP            engine.CustomDataCollection.Add(new SearchCustomData("Price") { DataStarts = "$", DataEnds = "." });
+            engine.CustomDataCollection.Add(new SearchCustomData("Price") { DataStarts = "$", DataEnds = "." });
             string file = Path.Combine(NewFolder(), "session.xml");
             File.WriteAllText(file, engine.GetXml());
 
@@ -68,9 +68,9 @@ namespace Program.Tests
             Assert.Equal(engine.FoundURLsUniqueId, loaded.FoundURLsUniqueId);
             Assert.Equal(engine.BadURLsUniqueId, loaded.BadURLsUniqueId);
             Assert.Equal("email-table", loaded.ParsedDataUniqueIDs["Email"]);
-//TMP            SearchCustomData price = Assert.Single(loaded.CustomDataCollection);
-//TMP            Assert.Equal("Price", price.DataName);
-//TMP            Assert.Equal("$", price.DataStarts);
+            SearchCustomData price = Assert.Single(loaded.CustomDataCollection);
+            Assert.Equal("Price", price.DataName);
+            Assert.Equal("$", price.DataStarts);
         }
 
         [Fact]
