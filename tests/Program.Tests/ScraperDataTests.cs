@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Program.Tests
 {
+    [Collection("Storage")]
     public class ScraperDataTests
     {
         [Fact]
