@@ -263,6 +263,9 @@ namespace Engine.MultiThreading.WebScraper
         public void Init()
         {
             CreateUserFolders();
+            // The storage keeps the result tables in the user's storage folder, in the mode chosen.
+            Engine.MultiThreading.Storage.EntityStorage.StorageProvider.Settings[StorageConsts.Setting.Name.ExtendedStorage] = ExtendedStorage;
+            Engine.MultiThreading.Storage.EntityStorage.StorageProvider.Settings[StorageConsts.Setting.Name.IsEnabledSafeButSlowMode] = IsEnabledSafeButSlowMode;
         }
 
         public string GetSessionData(SessionInfo sessionInfo)
