@@ -1,7 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using Engine.MultiThreading.Export;
+using Engine.MultiThreading.Storage;
 using Engine.MultiThreading.Common.DataTableUtils;
 using Engine.MultiThreading.Common.FileSystemExtensions;
 using Engine.MultiThreading.Common.Interfaces;
@@ -24,6 +28,12 @@ namespace Engine.MultiThreading.WebScraper
         public bool IsEnabledHashList = true;
 
         /// <summary>
+        /// The rows on disk, and the keys of the items added while IsEnabledHashList.
+        /// </summary>
+        private StorableDataTable storableDataTable = new StorableDataTable();
+        private StorableHashList storableHashList;
+
+        /// <summary>
         /// Gets or sets the list unique ID.
         /// </summary>
         /// <value>The list unique ID.</value>
@@ -33,7 +43,7 @@ namespace Engine.MultiThreading.WebScraper
         /// Gets the items count.
         /// </summary>
         /// <value>The items count.</value>
-        public int ItemsCount { get; }
+        public int ItemsCount { get { return storableDataTable.TotalItemsCount; } }
 
         /// <summary>
         /// One lock object per table, so locking it only blocks other users of the same instance.
@@ -44,31 +54,31 @@ namespace Engine.MultiThreading.WebScraper
         /// Gets the rows.
         /// </summary>
         /// <value>The rows.</value>
-        public DataRowCollection Rows { get; }
+        public DataRowCollection Rows { get { return storableDataTable.Rows; } }
 
         /// <summary>
         /// Gets the columns.
         /// </summary>
         /// <value>The columns.</value>
-        public DataColumnCollection Columns { get; }
+        public DataColumnCollection Columns { get { return storableDataTable.Columns; } }
 
         /// <summary>
         /// Sets the filter.
         /// </summary>
         /// <value>The filter.</value>
-        public string Filter { set { } }
+        public string Filter { set { storableDataTable.Filter = value; } }
 
         /// <summary>
         /// Gets the table.
         /// </summary>
         /// <value>The table.</value>
-        public DataTable Table { get; }
+        public DataTable Table { get { return storableDataTable.Table; } }
 
         /// <summary>
         /// Sets the forced storage folder.
         /// </summary>
         /// <value>The forced storage folder.</value>
-        public string ForcedStorageFolder { set { } }
+        public string ForcedStorageFolder { set { storableDataTable.ForcedStorageFolder = value; } }
 
         #region Public constructors
 
@@ -88,6 +98,22 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void Init()
         {
+            // A table given a ListUniqueID reopens the files and hash list of that ID.
+            storableDataTable.Init();
+            if (string.IsNullOrEmpty(ListUniqueID))
+            {
+                ListUniqueID = storableDataTable.UniqueID;
+            }
+            storableDataTable.UniqueID = ListUniqueID;
+            storableDataTable.StorageFolder = (string)EntityStorage.StorageProvider.Settings[StorageConsts.Setting.Name.ExtendedStorage];
+            AddColumn(ServiceDataColumns.KeyColumnName, ServiceDataColumns.KeyColumnName);
+            AddColumn(ServiceDataColumns.ParentItemIndexColumnName, ServiceDataColumns.ParentItemIndexColumnName);
+            if (IsEnabledHashList)
+            {
+                storableHashList = new StorableHashList();
+                storableHashList.UniqueID = ListUniqueID;
+                storableHashList.Init();
+            }
         }
 
         /// <summary>
@@ -98,7 +124,15 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>Colun</returns>
         public DataColumn AddColumn(string columnName, string columnCaption)
         {
-            return null;
+            DataColumn column = storableDataTable.AddColumn(columnName, columnCaption);
+            // The files do not hold the columns: their names are kept beside the index, so that
+            // DataRecoverer can reopen the table.
+            if (storableDataTable.StorageFolder.Length > 0)
+            {
+                Directory.CreateDirectory(storableDataTable.StorageFolder);
+            }
+            File.WriteAllLines(storableDataTable.StorageIndexFileName + ".columns", Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+            return column;
         }
 
         /// <summary>
@@ -110,7 +144,18 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>0</returns>
         public int AddItem(string key, string parentItemIndex, List<string> values)
         {
-            return 0;
+            int id;
+            // A key already in the hash list is refused.
+            if (IsEnabledHashList && !storableHashList.AddHash(key, out id))
+            {
+                return -1;
+            }
+            lock (_exportLocker)
+            {
+                DataRow newRow = Table.NewRow();
+                CreateDataRow(newRow, key, parentItemIndex, values);
+                return storableDataTable.AppendRowToEndOfFile(newRow);
+            }
         }
 
         /// <summary>
@@ -119,6 +164,15 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="hashValue">The hash value.</param>
         public void RemoveItem(string hashValue)
         {
+            int itemIndex = IndexOfKey(hashValue);
+            if (itemIndex >= 0)
+            {
+                storableDataTable.RemoveRow(itemIndex);
+            }
+            if (IsEnabledHashList)
+            {
+                storableHashList.DeleteHash(hashValue);
+            }
         }
 
         /// <summary>
@@ -129,8 +183,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns><c>true</c> if XXXX, <c>false</c> otherwise</returns>
         public bool AddHashValueToHashList(string hashValue, out int id)
         {
-            id = 0;
-            return true;
+            return storableHashList.AddHash(hashValue, out id);
         }
 
         /// <summary>
@@ -140,6 +193,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="value">The value.</param>
         public void UpdateHashValue(string hash, string value)
         {
+            storableHashList.UpdateHashValue(hash, value);
         }
         /// <summary>
         /// Containses the hash.
@@ -148,7 +202,8 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns><c>true</c> if XXXX, <c>false</c> otherwise</returns>
         public bool ContainsHash(string hashValue)
         {
-            return true;
+            string value;
+            return storableHashList.ContainsHash(hashValue, out value);
         }
 
         /// <summary>
@@ -156,6 +211,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void OpenStreams()
         {
+            storableDataTable.OpenStreamsIfNeed();
         }
 
         /// <summary>
@@ -166,7 +222,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns><c>true</c> if [is already loaded rows] [the specified start row index]; otherwise, <c>false</c>.</returns>
         public bool IsAlreadyLoadedRows(int startRowIndex, int endRowIndex)
         {
-            return true;
+            return storableDataTable.RowCount > 0 && startRowIndex >= storableDataTable.LoadedStartRowIndex && endRowIndex <= storableDataTable.LoadedEndRowIndex;
         }
 
         /// <summary>
@@ -178,6 +234,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="shouldReplaceNonPrintableCharacters">if set to <c>true</c> [should replace non printable characters].</param>
         public void Load(int startRowIndex, int endRowIndex, int trimLength, bool shouldReplaceNonPrintableCharacters)
         {
+            storableDataTable.Load(startRowIndex, endRowIndex, trimLength, shouldReplaceNonPrintableCharacters);
         }
 
         /// <summary>
@@ -188,6 +245,12 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="values">The values.</param>
         public void SaveDataRow(string key, string parentItemIndex, List<string> values)
         {
+            lock (_exportLocker)
+            {
+                DataRow newRow = Table.NewRow();
+                CreateDataRow(newRow, key, parentItemIndex, values);
+                storableDataTable.AppendRowToEndOfFile(newRow);
+            }
         }
 
         /// <summary>
@@ -195,6 +258,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void CloseStreams()
         {
+            storableDataTable.CloseStreams();
         }
 
         /// <summary>
@@ -204,7 +268,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>Dictionary values</returns>
         public Dictionary<string, string> GetItemByIndex(int itemIndex)
         {
-            return null;
+            return storableDataTable.GetItemFromFileByIndex(itemIndex);
         }
 
         /// <summary>
@@ -214,7 +278,8 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>Dictionary values</returns>
         public Dictionary<string, string> GetItemByKey(string itemKey)
         {
-            return null;
+            int itemIndex = IndexOfKey(itemKey);
+            return itemIndex >= 0 ? GetItemByIndex(itemIndex) : null;
         }
 
         /// <summary>
@@ -224,6 +289,20 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="isExportWithParent">if set to <c>true</c> [is export with parent].</param>
         public void Export(string fileName, bool isExportWithParent)
         {
+            lock (_exportLocker)
+            {
+                OpenStreams();
+                if (ItemsCount > 0)
+                {
+                    Load(0, ItemsCount - 1, 0, false);
+                }
+                // Every column but the key, and the parent index only when asked for.
+                List<string> columnNames = Columns.Cast<DataColumn>().Select(c => c.ColumnName).Where(n => n != ServiceDataColumns.KeyColumnName && (isExportWithParent || n != ServiceDataColumns.ParentItemIndexColumnName)).ToList();
+                using (AsyncExcelFileCreator excelFileCreator = new AsyncExcelFileCreator(fileName))
+                {
+                    new DataTableMerger().Merge(null, false, ServiceDataColumns.KeyColumnName, ServiceDataColumns.ParentItemIndexColumnName, Table, columnNames, new DataTable[0], excelFileCreator);
+                }
+            }
         }
 
         /// <summary>
@@ -232,12 +311,32 @@ namespace Engine.MultiThreading.WebScraper
         /// <returns>ResultsStorableDataTable</returns>
         public static ResultsStorableDataTable CreateDefaultObject()
         {
-            return null;
+            ResultsStorableDataTable resultsStorableDataTable = new ResultsStorableDataTable();
+            resultsStorableDataTable.Init();
+            resultsStorableDataTable.AddColumn(ServiceDataColumns.DefaultColumnName, ServiceDataColumns.DefaultColumnName);
+            return resultsStorableDataTable;
         }
 
         #endregion Public methods
 
         #region Private methods
+
+        /// <summary>
+        /// Index of the item with the key, or -1. Removing an item moves the later ones up, so the
+        /// rows are searched rather than remembered.
+        /// </summary>
+        private int IndexOfKey(string key)
+        {
+            OpenStreams();
+            for (int i = ItemsCount - 1; i >= 0; i--)
+            {
+                if (GetItemByIndex(i)[ServiceDataColumns.KeyColumnName] == key)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
 
         /// <summary>
         /// Creates the data row.
@@ -248,6 +347,13 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="values">The values.</param>
         private void CreateDataRow(DataRow newRow, string key, string parentItemIndex, List<string> values)
         {
+            // The values fill the columns after the two service columns, in order.
+            newRow[ServiceDataColumns.KeyColumnName] = key;
+            newRow[ServiceDataColumns.ParentItemIndexColumnName] = parentItemIndex;
+            for (int i = 0; i < values.Count; i++)
+            {
+                newRow[i + 2] = values[i];
+            }
         }
 
         /// <summary>
@@ -255,6 +361,11 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void Dispose()
         {
+            storableDataTable.Dispose();
+            if (storableHashList != null)
+            {
+                storableHashList.Dispose();
+            }
         }
 
         #endregion Private methods
