@@ -150,7 +150,6 @@ namespace Engine.MultiThreading.WebScraper
         private Dictionary<string, ResultsStorableDataTable> parsedDataTables;
         private ResultsStorableDataTable foundUrlsTable;
         private ResultsStorableDataTable badUrlsTable;
-        private IDispatcherStatusReceiver dispatcherStatusReceiver;
         /// <summary>
         /// Finds the links of a page, the ones the crawl follows.
         /// </summary>
@@ -401,6 +400,9 @@ namespace Engine.MultiThreading.WebScraper
                 parsedTextTree = BuildParsedTextTree(isSearchEmail, emailFilter, faxPhoneFilter, urlFilter, isSearchUrl, isSearchDomain, isSearchMetaTag, isSearchPhone,
                     Convert.ToBoolean(settings[Consts.SessionSettingNames.IsSearchFax]), Convert.ToBoolean(settings[Consts.SessionSettingNames.IsSearchProxy]),
                     isSearchTextOnPageAddInResults, isUseSearchEngines, isUseAddins, keywordsForSearchEngines);
+                if (Convert.ToBoolean(settings[Consts.SessionSettingNames.IsSearchCustomData]))
+                    foreach (SearchCustomData customData in CustomDataCollection)
+                        parsedTextTree.Add(new ParsedText(customData.DataName, customData.DataBlockAsRegExp, customData.ContainsAsRegExp) { IsUnique = customData.IsRemoveDuplicates });
                 foundUrlsTable = CreateResultsTable(FoundURLsUniqueId, ServiceDataColumns.StandardColumnURL, "Redirected URL", "Title", "Level", "Referrer", "Size");
                 badUrlsTable = CreateResultsTable(BadURLsUniqueId, ServiceDataColumns.StandardColumnURL, "Referrer", "Error");
                 parsedDataTables = new Dictionary<string, ResultsStorableDataTable>();

@@ -40,6 +40,10 @@ Tel: +1 (555) 123-4567, Phone: 020 7946 0000, Fax: 555-987-6543, tel: 12.
                 IAsyncResult request = listener.BeginGetContext(null, null);
                 bool? waiting = null;
                 WebScraperEngine engine = new WebScraperEngine();
+                engine.InitSessionData();
+                engine.Settings[Consts.SessionSettingNames.StartUrl] = "http://127.0.0.1:" + port + "/contact";
+                engine.Settings[Consts.SessionSettingNames.UrlDepth] = Consts.UrlDepth.Depth1;
+                engine.Settings[Consts.SessionSettingNames.IsSearchEmail] = true;
 
                 TypeInitializationException e = Assert.Throws<TypeInitializationException>(() => engine.Start(show => waiting = show));
 
