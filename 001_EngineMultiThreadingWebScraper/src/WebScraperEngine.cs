@@ -700,8 +700,8 @@ namespace Engine.MultiThreading.WebScraper
         }
 
         /// <summary>
-        /// The comma-separated words of the URL filter: a page whose URL holds one of them passes
-        /// the filters whatever their patterns say. Only when e-mails seen once are kept.
+        /// The comma-separated words of the URL filter, when the session keeps e-mails seen once: a
+        /// page whose URL holds one of them passes the filters whatever their patterns say.
         /// </summary>
         private static List<string> GetUrlKeywordsToPassEmailFilters(string urlFilterStringForFile, bool searchFilterEmailsAppeared1Time)
         {
@@ -787,6 +787,7 @@ namespace Engine.MultiThreading.WebScraper
         {
             ((WebPageTask)task).Page.Info.State = StatusKeys.DoneStatus;
             dispatcherController.DecCurrentTasksCount();
+            Interlocked.Decrement(ref controlCount);
             OnDispatcherCompletedTask(processorsContext.Performance.ThreadsRequester - GetActiveTasksCount());
             task.Dispose();
         }
@@ -857,9 +858,12 @@ namespace Engine.MultiThreading.WebScraper
             return (fragment < 0 ? url : url.Substring(0, fragment)).Trim().TrimEnd('/');
         }
 
+        /// <summary>
+        /// The run's tasks not yet completed (the dispatcher's count covers every run of the process).
+        /// </summary>
         private int GetActiveTasksCount()
         {
-            return TaskDispatcher.CurrentTasksCount;
+            return controlCount;
         }
 
         private void ResetStatistics()
@@ -868,6 +872,7 @@ namespace Engine.MultiThreading.WebScraper
             bytesTransfered = 0;
             receivedPages = 0;
             countNewTaskPushed = 0;
+            controlCount = 0;
             urlsFromQueue = new Dictionary<string, int>();
             domains = new Dictionary<string, int>();
             speedSample = new SpeedSample();
@@ -907,6 +912,7 @@ namespace Engine.MultiThreading.WebScraper
                 ParentTaskUniqueName = task.ParentUniqueName
             });
             dispatcherController.IncCurrentTasksCount();
+            Interlocked.Increment(ref controlCount);
             webProcessors.Requester.AddTask(task);
             return true;
         }
