@@ -7,5 +7,9 @@ namespace Engine.MultiThreading.WebScraper
     /// </summary>
     public class UrlFilter
     {
+        /// <summary>
+        /// A regular expression a found or followed URL must match; empty keeps every URL.
+        /// </summary>
+        public string Pattern;
     }
 }
