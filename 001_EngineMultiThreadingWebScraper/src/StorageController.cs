@@ -23,7 +23,7 @@ namespace Engine.MultiThreading.WebScraper
 
         public int CreateNewSession(string sessionGroup, string sessionTitle)
         {
-            OpenStorage();
+            EntityStorage.Open();
             SessionInfo sessionInfo = new SessionInfo { Id = EntityStorage.CreateNewSession(sessionTitle) };
             EntityStorage.LoadSessionInfo(sessionInfo);
             sessionInfo.SessionGroup = sessionGroup;
@@ -34,13 +34,13 @@ namespace Engine.MultiThreading.WebScraper
 
         public SessionInfo[] LoadSessionsInfo(DateTime startDate, DateTime endDate)
         {
-            OpenStorage();
+            EntityStorage.Open();
             return EntityStorage.GetSessions(startDate, endDate, string.Empty);
         }
 
         public void LoadSession(int sessionId)
         {
-            OpenStorage();
+            EntityStorage.Open();
             TaskLoadedStatesInPercents = 0;
             SessionInfo sessionInfo = new SessionInfo { Id = sessionId };
             EntityStorage.LoadSessionInfo(sessionInfo);
@@ -62,7 +62,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void SaveActiveSession(string settingsXml, IList<string> uniqueIds)
         {
-            OpenStorage();
+            EntityStorage.Open();
             TaskSavedStatesInPercents = 0;
             JObject sessionData = new JObject();
             sessionData["my_unique_id"] = uniqueIds[0];
@@ -78,7 +78,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void CancelActiveSession()
         {
-            OpenStorage();
+            EntityStorage.Open();
             EntityStorage.ClearAllStatesInSession(ActiveSessionInfo);
             EntityStorage.ActiveSessionInfo = null;
         }
@@ -89,7 +89,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         public void CloseSession(bool isAborted)
         {
-            OpenStorage();
+            EntityStorage.Open();
             ActiveSessionInfo.DateTimeStopped = DateTime.Now;
             if (!isAborted)
             {
@@ -101,36 +101,14 @@ namespace Engine.MultiThreading.WebScraper
 
         public void DeleteSession(int sessionId, string extendedStoragePath, string folderForDownloadedPages)
         {
-            OpenStorage();
+            EntityStorage.Open();
             EntityStorage.DeleteSession(sessionId, extendedStoragePath, folderForDownloadedPages);
         }
 
         public void Vacuum()
         {
-            OpenStorage();
+            EntityStorage.Open();
             EntityStorage.Vacuum();
-        }
-
-        /// <summary>
-        /// The storage is shared: whoever needs it first opens it, creating or patching the
-        /// database file.
-        /// </summary>
-        private static void OpenStorage()
-        {
-            if (!EntityStorage.StorageProvider.IsOpen())
-            {
-                switch (EntityStorage.StorageProvider.Open())
-                {
-                    case StorageProvider.OpenResult.MustCreateDatabase:
-                        EntityStorage.CreateDatabase();
-                        break;
-                    case StorageProvider.OpenResult.Success:
-                        EntityStorage.ApplyPatches();
-                        break;
-                    default:
-                        throw new InvalidOperationException("The storage database could not be opened.");
-                }
-            }
         }
     }
 }

@@ -43,6 +43,27 @@ namespace Engine.MultiThreading.Storage
                 return storageProvider;
             }
         }
+        /// <summary>
+        /// The storage is shared: whoever needs it first opens it, creating or patching the
+        /// database file.
+        /// </summary>
+        internal static void Open()
+        {
+            if (!StorageProvider.IsOpen())
+            {
+                switch (StorageProvider.Open())
+                {
+                    case Engine.MultiThreading.Storage.StorageProvider.OpenResult.MustCreateDatabase:
+                        CreateDatabase();
+                        break;
+                    case Engine.MultiThreading.Storage.StorageProvider.OpenResult.Success:
+                        ApplyPatches();
+                        break;
+                    default:
+                        throw new InvalidOperationException("The storage database could not be opened.");
+                }
+            }
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void CreateDatabase()
         {

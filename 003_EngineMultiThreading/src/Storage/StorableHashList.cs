@@ -83,22 +83,7 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OpenConnection()
 		{
-			// The storage is shared; the first list to need it opens it and creates or patches the
-			// database file.
-			if (!EntityStorage.StorageProvider.IsOpen())
-			{
-				switch (EntityStorage.StorageProvider.Open())
-				{
-					case StorageProvider.OpenResult.MustCreateDatabase:
-						EntityStorage.CreateDatabase();
-						break;
-					case StorageProvider.OpenResult.Success:
-						EntityStorage.ApplyPatches();
-						break;
-					default:
-						throw new global::System.InvalidOperationException("The storage database could not be opened.");
-				}
-			}
+			EntityStorage.Open();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
