@@ -354,9 +354,9 @@ namespace Engine.MultiThreading.WebScraper
         public void InitSessionData()
         {
             // A new GUID and new result tables.
-            contextSettings[Consts.SessionSettingNames.SessionGuid] = Guid.NewGuid().ToString();
-            FoundURLsUniqueId = Guid.NewGuid().ToString();
-            BadURLsUniqueId = Guid.NewGuid().ToString();
+            contextSettings[Consts.SessionSettingNames.SessionGuid] = EngineUtils.GenerateUniqueName();
+            FoundURLsUniqueId = EngineUtils.GenerateUniqueName();
+            BadURLsUniqueId = EngineUtils.GenerateUniqueName();
             parsedDataUniqueIDs.Clear();
         }
 
@@ -412,7 +412,7 @@ namespace Engine.MultiThreading.WebScraper
                     parsedTexts.AddRange(parsedTexts[i].Children);
                     // A new kind of data gets its table id here, so the session keeps it.
                     if (!ParsedDataUniqueIDs.ContainsKey(parsedTexts[i].Name))
-                        ParsedDataUniqueIDs[parsedTexts[i].Name] = Guid.NewGuid().ToString("N");
+                        ParsedDataUniqueIDs[parsedTexts[i].Name] = EngineUtils.GenerateUniqueName();
                 }
                 foreach (KeyValuePair<string, string> parsedData in ParsedDataUniqueIDs)
                     parsedDataTables[parsedData.Key] = CreateResultsTable(parsedData.Value, ServiceDataColumns.StandardColumnURL, ServiceDataColumns.StandardColumnValue);

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using System.Security.Cryptography;
 
 namespace Engine.MultiThreading.Storage
 {
@@ -185,11 +184,8 @@ namespace Engine.MultiThreading.Storage
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static string CalculateHash(string source)
 		{
-			// MD5 of the UTF-8 text, as 32 lower-case hex digits.
-			using (MD5 md5 = MD5.Create())
-			{
-				return global::System.BitConverter.ToString(md5.ComputeHash(global::System.Text.Encoding.UTF8.GetBytes(source))).Replace("-", "").ToLowerInvariant();
-			}
+			// MD5 of the text, as 32 lower-case hex digits.
+			return Engine.MultiThreading.Common.EngineUtils.CalcMD5OfUnicodeString(source);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
