@@ -6,7 +6,7 @@ namespace Engine.MultiThreading.WebScraper
     /// <summary>
     /// The scraper's access to its session storage.
     /// </summary>
-    public interface IStorageController
+    internal interface IStorageController
     {
         SessionInfo ActiveSessionInfo { get; }
 

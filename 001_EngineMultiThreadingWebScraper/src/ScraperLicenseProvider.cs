@@ -1,9 +1,8 @@
 using Engine.MultiThreading.Common;
 
 /// <summary>
-/// The licence check of the scraper's checked types, the same check as the engine's: a key is a
-/// &lt;Type.FullName&gt;.lic file beside the assembly, or a runtime key saved in the calling
-/// application. No key ships, so every checked type refuses on first use.
+/// The licence check of the scraper's checked types, the same check as the engine's: it accepts
+/// no key, because the shipped keys can't be had, so every checked type refuses on first use.
 /// </summary>
 public class ScraperLicenseProvider : AssemblyLicenseProvider
 {

@@ -13,7 +13,7 @@ namespace Engine.MultiThreading.WebScraper
     /// tables and hash lists ("my_unique_id", "hash_unique_id"), so deleting the session finds
     /// their files.
     /// </summary>
-    public class StorageController : IStorageController
+    internal class StorageController : IStorageController
     {
         public SessionInfo ActiveSessionInfo { get { return EntityStorage.ActiveSessionInfo; } }
 

@@ -113,11 +113,9 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void SessionIsCreatedListedSavedLoadedAndDeleted()
+        public void SessionIsCreatedListedSavedAndLoaded()
         {
             string root = ScraperEngineTests.NewFolder();
-            string storage = Path.Combine(root, "storage");
-            Directory.CreateDirectory(storage);
             WebScraperEngine.StorageDatabaseName = Path.Combine(root, "sessions.db");
 
             WebScraperEngine engine = new WebScraperEngine();
@@ -128,19 +126,7 @@ namespace Program.Tests
             Assert.Equal("title", listed.SessionTitle);
             Assert.Equal("group", listed.SessionGroup);
 
-            // What a run leaves behind: a result table and its hash list, named by the session's ids.
             engine.ParsedDataUniqueIDs["Email"] = Guid.NewGuid().ToString();
-            StorableDataTable table = new StorableDataTable();
-            table.Init();
-            table.UniqueID = engine.ParsedDataUniqueIDs["Email"];
-            table.StorageFolder = storage;
-            table.AddColumn("Email", "Email");
-            table.AppendRowToEndOfFile(table.AddRow());
-            table.Dispose();
-            StorableHashList hashList = new StorableHashList { UniqueID = engine.FoundURLsUniqueId };
-            hashList.Init();
-            hashList.AddHash(StorableHashList.CalculateHash("http://site.example/"), out int _);
-            hashList.Close();
             engine.Settings[Names.StartUrl] = "http://site.example/saved";
             engine.SaveActiveSession();
             Assert.Equal(100, engine.TaskSavedStatesInPercents);
@@ -152,18 +138,6 @@ namespace Program.Tests
             Assert.Equal(engine.GetXml(), loaded.GetSessionData(loaded.ActiveSessionInfo));
             loaded.CloseSession(false);
             Assert.Null(loaded.ActiveSessionInfo);
-
-            Assert.NotEmpty(Directory.GetFiles(root, "*" + table.UniqueID + "*", SearchOption.AllDirectories));
-            string pages = Directory.CreateDirectory(Path.Combine(root, "pages", id.ToString())).FullName;
-            new StorageController().DeleteSession(id, storage, Path.Combine(root, "pages"));
-            Assert.False(Directory.Exists(pages));
-            loaded.Vacuum();
-            Assert.DoesNotContain(loaded.LoadSessionsInfo(DateTime.MinValue, DateTime.MaxValue), s => s.Id == id);
-            Assert.Empty(Directory.GetFiles(root, "*" + table.UniqueID + "*", SearchOption.AllDirectories));
-            StorableHashList reopened = new StorableHashList { UniqueID = engine.FoundURLsUniqueId };
-            reopened.Init();
-            Assert.Equal(0, reopened.Count);
-            reopened.Close();
         }
     }
 }

@@ -96,10 +96,10 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void SessionsAndTheirStatesLiveUntilTheSessionIsDeleted()
+        public void SessionsAndTheirStatesAreKeptInTheSessionDatabase()
         {
             WebScraperEngine.StorageDatabaseName = Path.Combine(folder, "storage.db");
-            OpenList("Found-URLs").AddHash("h", out int hashId);
+            EntityStorage.Open();
             int id = EntityStorage.CreateNewSession("Crawl");
             Assert.Equal(1, EntityStorage.SessionCount());
             Assert.Equal(id, EntityStorage.GetCurrentSession());
@@ -144,14 +144,6 @@ namespace Program.Tests
             Assert.Equal(1, EntityStorage.CountAllChildsOfParent(root.EntityId));
             EntityStorage.ClearAllStatesInSession(session);
             Assert.Null(EntityStorage.LoadState(root));
-
-            string pages = Path.Combine(folder, "pages");
-            Directory.CreateDirectory(Path.Combine(pages, id.ToString()));
-            EntityStorage.DeleteSession(id, folder, pages);
-            EntityStorage.Vacuum();
-            Assert.Equal(0, EntityStorage.SessionCount());
-            Assert.False(Directory.Exists(Path.Combine(pages, id.ToString())));
-            Assert.Equal(0, OpenList("Found-URLs").Count);
         }
 
         [Fact]

@@ -1,13 +1,18 @@
+using System;
 using System.ComponentModel;
 
 namespace Engine.MultiThreading.Common
 {
 	/// <summary>
-	/// The licence check of this library's checked types: a key is a &lt;Type.FullName&gt;.lic file
-	/// beside the assembly, or a runtime key saved in the calling application. No key ships, so
-	/// every checked type refuses on first use.
+	/// The licence check of this library's checked types. It accepts no key: the shipped keys
+	/// and their format can't be had, so it grants no licence and every checked type refuses
+	/// on first use (LicenseManager.Validate throws the LicenseException).
 	/// </summary>
-	public class AssemblyLicenseProvider : LicFileLicenseProvider
+	public class AssemblyLicenseProvider : LicenseProvider
 	{
+		public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
+		{
+			return null;
+		}
 	}
 }
