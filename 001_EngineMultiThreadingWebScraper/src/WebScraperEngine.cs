@@ -348,6 +348,9 @@ namespace Engine.MultiThreading.WebScraper
         public void CloseSession(bool isAborted)
         {
             SaveActiveSession();
+            if (selectedAddin != null)
+                selectedAddin.SaveResultsData();
+            selectedAddin = null;
             storageController.CloseSession(isAborted);
         }
 
@@ -441,12 +444,18 @@ namespace Engine.MultiThreading.WebScraper
 
                 if (isUseSearchEngines || isUseAddins)
                 {
-                    searchEngines = new SearchEngines(SearchEnginesFileForSession(sessionGuid), keywordsForSearchEngines);
+                    // The session keeps the search engines it started with.
+                    string searchEnginesFile = SearchEnginesFileForSession(sessionGuid);
+                    if (!File.Exists(searchEnginesFile))
+                        File.Copy(SearchEnginesFile, searchEnginesFile);
+                    searchEngines = new SearchEngines(searchEnginesFile, keywordsForSearchEngines);
                     string activeAddin = Convert.ToString(settings[Consts.SessionSettingNames.ActiveAddin]);
                     selectedAddin = null;
                     foreach (CommonAddin addin in GetAvailableAddins())
                         if (isUseAddins && addin.AddinName == activeAddin)
                             selectedAddin = addin;
+                    if (selectedAddin != null)
+                        selectedAddin.ParseInputFile();
                     searchEngineUrlEmitter = selectedAddin != null ? selectedAddin.UrlEmitter : searchEngines;
                     searchEngineUrlEmitter.DefaultUrlEmitter = searchEngines;
                     foreach (SearchEngineUrl searchEngineUrl in searchEngineUrlEmitter.EmitSearchEngineUrls())

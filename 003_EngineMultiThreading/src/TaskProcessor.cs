@@ -233,6 +233,7 @@ namespace Engine.MultiThreading
                 task.LastException = ex;
             }
             ((TaskInfo)task.Data.Entity).State = (task.LastException == null ? TaskShared.TaskState.Executed : TaskShared.TaskState.Failed).ToString();
+            ((TaskInfo)task.Data.Entity).Total = (long)(DateTime.Now - ((TaskInfo)task.Data.Entity).CreatedDateTime).TotalMilliseconds;
             // The task enters the output queue before it leaves the list, so the dispatcher always
             // finds it in one of them.
             task.PlaceInProcessor = TaskShared.PlaceInProcessor.OutputQueue;

@@ -71,6 +71,12 @@ namespace Example
             {
                 engine.Start(waiting => Console.WriteLine(waiting ? "run: starting" : "run: started"));
                 Console.WriteLine("run started on " + args[1]);
+                // The crawl runs on background threads: wait for its end, then keep the session.
+                while (!engine.IsDone())
+                    System.Threading.Thread.Sleep(500);
+                engine.CloseSession(false);
+                engine.Dispose();
+                Console.WriteLine("run ended: session " + sessionId + " closed");
                 return 0;
             }
             catch (TypeInitializationException e) when (e.InnerException is LicenseException)
