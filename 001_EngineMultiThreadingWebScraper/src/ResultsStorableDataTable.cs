@@ -141,7 +141,7 @@ namespace Engine.MultiThreading.WebScraper
         /// <param name="key">The key.</param>
         /// <param name="parentItemIndex">Index of the parent item.</param>
         /// <param name="values">The values.</param>
-        /// <returns>0</returns>
+        /// <returns>The row's index, or -1 for a key already held.</returns>
         public int AddItem(string key, string parentItemIndex, List<string> values)
         {
             int id;

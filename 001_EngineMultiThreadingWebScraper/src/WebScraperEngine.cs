@@ -145,7 +145,6 @@ namespace Engine.MultiThreading.WebScraper
         /// <summary>
         /// Links found per domain of the run.
         /// </summary>
-        private Dictionary<string, int> domains;
         private List<ParsedText> parsedTextTree;
         private Dictionary<string, ResultsStorableDataTable> parsedDataTables;
         private ResultsStorableDataTable foundUrlsTable;
@@ -773,19 +772,13 @@ namespace Engine.MultiThreading.WebScraper
         }
 
         /// <summary>
-        /// Counts a link to the domain of the host and gives the domain: the host without "www.".
+        /// Gives the domain of the host: the host without "www.".
         /// </summary>
         private string AddorUpdateDomain(string urlHost)
         {
             string domain = urlHost.ToLowerInvariant();
             if (domain.StartsWith("www."))
                 domain = domain.Substring(4);
-            lock (domains)
-            {
-                int links;
-                domains.TryGetValue(domain, out links);
-                domains[domain] = links + 1;
-            }
             return domain;
         }
 
@@ -883,7 +876,6 @@ namespace Engine.MultiThreading.WebScraper
             countNewTaskPushed = 0;
             controlCount = 0;
             urlsFromQueue = new Dictionary<string, int>();
-            domains = new Dictionary<string, int>();
             speedSample = new SpeedSample();
             speedSample.Init();
             dispatcherStatusInfo.Init();

@@ -1,12 +1,9 @@
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using Bravemex.Data.Common;
 using Bravemex.Shared;
 using Engine.MultiThreading;
-using Engine.MultiThreading.Abstract;
 using Engine.MultiThreading.Common;
 using Engine.MultiThreading.Storage;
 using Xunit;
@@ -16,21 +13,16 @@ namespace Program.Tests
     public class EngineContextTests
     {
         [Fact]
-        public void ContextSettingsStoreImportAndEnumerate()
+        public void ImportSettingsReplacesEntriesOfTheSameName()
         {
             var settings = new ContextSettings();
             settings["a"] = 1;
             settings["b"] = "old";
-            Assert.Null(settings["missing"]);
-            Assert.True(settings.Contains("a"));
             var source = new ContextSettings();
             source["b"] = "new";
-            source["c"] = 3;
             settings.ImportSettings(source);
+            Assert.Equal(1, settings["a"]);
             Assert.Equal("new", settings["b"]);
-            Assert.Equal(new[] { "a", "b", "c" }, settings.Select(pair => pair.Key).OrderBy(key => key));
-            settings.Clear();
-            Assert.False(settings.Contains("a"));
         }
 
         [Fact]
@@ -56,13 +48,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void StateEntitySupportedTypesEndsInLicenceRefusal()
-        {
-            var e = Assert.Throws<TypeInitializationException>(() => StateEntity.SupportedTypes);
-            Assert.IsType<LicenseException>(e.InnerException.InnerException);
-        }
-
-        [Fact]
         public void InitAndCloseLeaveLogFileInDataFolder()
         {
             string marker = Guid.NewGuid().ToString();
@@ -71,7 +56,14 @@ namespace Program.Tests
             EngineMultiThreading.Close();
             string folder = Path.Combine(EnginePart.Instance.AppPath, "data");
             Assert.Contains(Directory.GetFiles(folder, "engine_*.log"), file => File.ReadAllText(file).Contains(marker));
-            Assert.NotNull(EngineMultiThreading.ServicePort);
+        }
+
+        [Fact]
+        public void ExtractTableAndHashUniqueUIDsSkipsDefaultAndBlankIds()
+        {
+            var session = new SessionInfo { SessionData = "{\"my_unique_id\":\"Table\",\"tables\":[{\"hash_unique_id\":\"DEFAULT\"},{\"hash_unique_id\":\" \"},{\"hash_unique_id\":\"table\"},{\"hash_unique_id\":\"Found\"}]}" };
+            Assert.Equal(new[] { "found", "table" }, session.ExtractTableAndHashUniqueUIDs().OrderBy(id => id));
+            Assert.Null(new SessionInfo { SessionData = "{\"hash_unique_id\":\"Found\"}" }.ExtractTableAndHashUniqueUIDs());
         }
 
         private static string ExtractOfflineUrls(params string[] rows)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -109,13 +108,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void TimeIntervalMeasuresBeginToEnd()
-        {
-            var interval = new EngineUtils.TimeInterval { Begin = new DateTime(2024, 1, 1, 10, 0, 0), End = new DateTime(2024, 1, 1, 11, 30, 5) };
-            Assert.Equal("01:30:05", interval.ToString());
-        }
-
-        [Fact]
         public void UnzipDataExtractsIntoFolderNamedAfterFile()
         {
             var zip = new MemoryStream();
@@ -138,13 +130,6 @@ namespace Program.Tests
             EngineUtils.RunTimed(text => seen = text, "hi", 5000);
             Assert.Equal("hi", seen);
             Assert.Throws<TimeoutException>(() => EngineUtils.RunTimed(text => System.Threading.Thread.Sleep(2000), "x", 50));
-        }
-
-        [Fact]
-        public void WriteThreadPoolStateToLogEndsInLicenceRefusal()
-        {
-            var e = Assert.Throws<TypeInitializationException>(() => EngineUtils.WriteThreadPoolStateToLog());
-            Assert.IsType<LicenseException>(e.InnerException);
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using Engine.MultiThreading;
 using Engine.MultiThreading.Common;
 using Engine.MultiThreading.WebScraper.Override;
 using Xunit;
@@ -9,17 +10,23 @@ namespace Program.Tests
     public class LicenceTests
     {
         [Fact]
-        public void EngineCheckedTypeRefusesWithoutKey()
+        public void CheckedTypesRefuseWithoutKey()
         {
-            var e = Assert.Throws<TypeInitializationException>(() => new SafeQueue<int>());
-            Assert.IsType<LicenseException>(e.InnerException);
-        }
-
-        [Fact]
-        public void ScraperCheckedTypeRefusesWithoutKey()
-        {
-            var e = Assert.Throws<TypeInitializationException>(() => new BadUrlInfo());
-            Assert.IsType<LicenseException>(e.InnerException);
+            var dispatcher = TaskEngineTests.NewDispatcher();
+            Action[] jobs =
+            {
+                () => new SafeQueue<int>(),
+                () => new BadUrlInfo(),
+                () => new Task("task", null),
+                () => MTLog.Message("line"),
+                () => new TypeCollection(),
+                () => dispatcher.AddProcessor("request", typeof(TaskProcessor)),
+            };
+            foreach (Action job in jobs)
+            {
+                Assert.IsType<LicenseException>(Assert.Throws<TypeInitializationException>(job).InnerException);
+            }
+            Assert.Empty(dispatcher.TaskProcessors);
         }
     }
 }

@@ -30,6 +30,10 @@ namespace Program.Tests
             {
                 server.Close();
             }
+            // The replies come from the endpoint: with nothing listening there, the call fails.
+            var unanswered = new AppLicensingServicePortTypeClient(new BasicHttpBinding(),
+                new EndpointAddress("http://127.0.0.1:" + port + "/"));
+            Assert.Throws<EndpointNotFoundException>(() => unanswered.Validate("hash"));
         }
     }
 }

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Engine.MultiThreading.WebScraper;
+using TALBELORPro.Addin.Common.Model;
 using Xunit;
 
 namespace Program.Tests
@@ -89,6 +91,21 @@ Tel: +1 (555) 123-4567, Phone: 020 7946 0000, Fax: 555-987-6543, tel: 12.
             Assert.Equal(new[] { "+1 (555) 123-4567" }, Found(nodes[ParsedText.Phone], Page));
             Assert.Equal(new[] { "Acme", "tools" }, Found(nodes[ParsedText.TextOnPage], Page));
             Assert.Empty(WebScraperEngine.BuildParsedTextTree(false, null, null, null, false, false, false, false, false, false, true, false, false, "acme"));
+        }
+
+        [Fact]
+        public void SearchEnginesEmitAUrlPerEngineAndKeywordAndKeepLinksToOtherHosts()
+        {
+            string file = Path.Combine(ScraperEngineTests.NewFolder(), "SearchEngines.xml");
+            File.WriteAllText(file, "<SearchEngines><SearchEngine Country=\"us\" Url=\"https://a.example/?q={0}\"/><SearchEngine Country=\"de\" Url=\"https://b.example/s/{0}\"/></SearchEngines>");
+            SearchEngines searchEngines = new SearchEngines(file, "red shoes,\nblue");
+
+            Assert.Equal(new[] { "https://a.example/?q=red%20shoes", "https://a.example/?q=blue", "https://b.example/s/red%20shoes", "https://b.example/s/blue" },
+                searchEngines.EmitSearchEngineUrls().Select(url => url.Url));
+            string updatedUrl;
+            Assert.True(searchEngines.IsValidHyperLinkFromSearchEngineResultPage(new AddinHyperLink("https://a.example/?q=blue", true, false, "http://shop.example/", 0), out updatedUrl));
+            Assert.Equal("http://shop.example/", updatedUrl);
+            Assert.False(searchEngines.IsValidHyperLinkFromSearchEngineResultPage(new AddinHyperLink("https://a.example/?q=blue", true, false, "https://a.example/?q=blue&page=2", 0), out updatedUrl));
         }
     }
 }

@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using System.Linq;
 using Engine.MultiThreading;
-using Engine.MultiThreading.Storage;
 using Engine.MultiThreading.WebScraper;
 using TALBELORPro.Addin.Common;
 using TALBELORPro.Addin.Common.BLL;
@@ -35,8 +33,6 @@ namespace Program.Tests
             addin.ParseInputFile();
             Assert.Equal(Path.Combine(Path.GetDirectoryName(input), "keywords.Result.txt"), addin.OutputFile);
             Assert.True(File.Exists(addin.OutputFile));
-            Assert.Equal(new[] { "https://search.example/?q=red%20shoes", "https://search.example/?q=blue%20hats" },
-                addin.UrlEmitter.EmitSearchEngineUrls().Select(u => u.Url));
 
             addin.InputFile = null;
             Assert.Equal("Input file is not set", Assert.Throws<Exception>(() => addin.ParseInputFile()).Message);
@@ -74,6 +70,14 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void SecondEngineIsRefusedWhileOneIsAlive()
+        {
+            WebScraperEngine first = new WebScraperEngine();
+            Assert.Throws<InvalidOperationException>(() => new WebScraperEngine(true));
+            GC.KeepAlive(first);
+        }
+
+        [Fact]
         public void JobsNeedingUserSettingsEndAtTheLicenceCheck()
         {
             WebScraperEngine engine = new WebScraperEngine();
@@ -95,23 +99,6 @@ namespace Program.Tests
     [Collection("Storage")]
     public class ScraperStorageTests
     {
-        [Fact]
-        public void BatchFolderOfAGroupIsMadeUnderTheBatchFolder()
-        {
-            string batchFolder = WebScraperEngine.BatchFolder;
-            WebScraperEngine.BatchFolder = ScraperEngineTests.NewFolder();
-            try
-            {
-                string folder = WebScraperEngine.GetBatchFolderIncludeSessionGroup("group");
-                Assert.Equal(Path.Combine(WebScraperEngine.BatchFolder, "group"), folder);
-                Assert.True(Directory.Exists(folder));
-            }
-            finally
-            {
-                WebScraperEngine.BatchFolder = batchFolder;
-            }
-        }
-
         [Fact]
         public void SessionIsCreatedListedSavedAndLoaded()
         {

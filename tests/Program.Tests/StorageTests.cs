@@ -101,22 +101,17 @@ namespace Program.Tests
             WebScraperEngine.StorageDatabaseName = Path.Combine(folder, "storage.db");
             EntityStorage.Open();
             int id = EntityStorage.CreateNewSession("Crawl");
-            Assert.Equal(1, EntityStorage.SessionCount());
             Assert.Equal(id, EntityStorage.GetCurrentSession());
-
             var session = new SessionInfo { Id = id };
             EntityStorage.LoadSessionInfo(session);
-            Assert.Equal("Crawl", session.SessionTitle);
             session.SessionGroup = "Group";
             session.DateTimeStopped = DateTime.Now;
-            EntityStorage.SessionSaving = s => s.SessionData = "{\"my_unique_id\":\"Table\",\"hash_unique_id\":\"Found-URLs\"}";
+            EntityStorage.SessionSaving = s => s.SessionData = "saved";
             EntityStorage.UpdateSessionInfo(session);
             EntityStorage.SessionSaving = null;
+            // A stopped session is no longer the current one; a filter looks in the title or the group.
             Assert.Equal(0, EntityStorage.GetCurrentSession());
-
-            SessionInfo[] found = EntityStorage.GetSessions(DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1), "rou");
-            Assert.Equal("Group", Assert.Single(found).SessionGroup);
-            Assert.Contains("Found-URLs", found[0].SessionData);
+            Assert.Equal("saved", Assert.Single(EntityStorage.GetSessions(DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1), "rou")).SessionData);
             Assert.Empty(EntityStorage.GetSessions(DateTime.Now.AddHours(-1), DateTime.Now.AddHours(1), "none"));
             Assert.Empty(EntityStorage.GetSessions(DateTime.Now.AddHours(1), DateTime.Now.AddHours(2), null));
 

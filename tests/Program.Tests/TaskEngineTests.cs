@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using Engine.MultiThreading;
 using Engine.MultiThreading.Common;
 using Xunit;
@@ -8,43 +7,11 @@ namespace Program.Tests
 {
     public class TaskEngineTests
     {
-        private static void AssertRefused(Action action)
-        {
-            var e = Assert.Throws<TypeInitializationException>(action);
-            Assert.IsType<LicenseException>(e.InnerException);
-        }
-
-        private static TaskDispatcher NewDispatcher()
+        internal static TaskDispatcher NewDispatcher()
         {
             var dispatcher = new TaskDispatcher(null);
             dispatcher.Init();
             return dispatcher;
-        }
-
-        [Fact]
-        public void AddProcessorIsRefusedWithoutKey()
-        {
-            var dispatcher = NewDispatcher();
-            AssertRefused(() => dispatcher.AddProcessor("request", typeof(TaskProcessor)));
-            Assert.Empty(dispatcher.TaskProcessors);
-        }
-
-        [Fact]
-        public void NewTaskIsRefusedWithoutKey()
-        {
-            AssertRefused(() => new Task("task", null));
-        }
-
-        [Fact]
-        public void MTLogIsRefusedWithoutKey()
-        {
-            AssertRefused(() => MTLog.Message("line"));
-        }
-
-        [Fact]
-        public void TypeCollectionIsRefusedWithoutKey()
-        {
-            AssertRefused(() => new TypeCollection());
         }
 
         [Fact]

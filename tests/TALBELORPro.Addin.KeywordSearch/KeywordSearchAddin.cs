@@ -62,7 +62,8 @@ namespace TALBELORPro.Addin.KeywordSearch
         public SearchEngineResult Parse(Uri referrerSearchEngineUri, Uri downloadedUri, string cachedBodyFileName, string body)
         {
             SearchEngineResult result = new SearchEngineResult(referrerSearchEngineUri, downloadedUri, cachedBodyFileName, body);
-            ResultParsing?.Invoke(result);
+            if (ResultParsing != null)
+                ResultParsing(result);
             return result;
         }
 
