@@ -135,7 +135,7 @@ namespace Engine.MultiThreading.WebScraper
                 {
                     continue;
                 }
-                foreach (string fileName in Directory.GetFiles(WebScraperEngine.GetBatchFolderIncludeSessionGroup(group)))
+                foreach (string fileName in Directory.GetFiles(groupFolder))
                 {
                     _items.Add(new BatchSession(group, fileName));
                 }
@@ -160,7 +160,6 @@ namespace Engine.MultiThreading.WebScraper
         public static void AddBatchSession(string group, string fileName)
         {
             string groupFolder = WebScraperEngine.GetBatchFolderIncludeSessionGroup(group);
-            Directory.CreateDirectory(groupFolder);
             BatchSession batchSession = new BatchSession(group, Path.Combine(groupFolder, Path.GetFileName(fileName)));
             File.Copy(fileName, batchSession.FileName, true);
             _items.Add(batchSession);

@@ -146,7 +146,7 @@ namespace Engine.MultiThreading.WebScraper
         {
             int id;
             // A key already in the hash list is refused.
-            if (IsEnabledHashList && !storableHashList.AddHash(key, out id))
+            if (IsEnabledHashList && !AddHashValueToHashList(key, out id))
             {
                 return -1;
             }

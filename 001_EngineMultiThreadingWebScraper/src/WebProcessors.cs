@@ -195,8 +195,9 @@ namespace Engine.MultiThreading.WebScraper
                 info.RedirectedUrl = response.ResponseUri.ToString();
                 info.DownloadedSize = body.Length;
                 info.BodyFileName = Context.Cache.GetBodyFileName(task.UniqueName);
-                File.WriteAllBytes(info.BodyFileName, body.ToArray());
-                info.Body = Encoding.UTF8.GetString(body.ToArray());
+                byte[] bytes = body.ToArray();
+                File.WriteAllBytes(info.BodyFileName, bytes);
+                info.Body = Encoding.UTF8.GetString(bytes);
             }
             info.Title = titleRegex.Match(info.Body).Groups[1].Value.Trim();
         }

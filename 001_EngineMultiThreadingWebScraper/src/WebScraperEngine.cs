@@ -142,9 +142,6 @@ namespace Engine.MultiThreading.WebScraper
         private int receivedPages;
         private SpeedSample speedSample;
         private WebScraperDispatcherStatusInfo dispatcherStatusInfo;
-        /// <summary>
-        /// Links found per domain of the run.
-        /// </summary>
         private List<ParsedText> parsedTextTree;
         private Dictionary<string, ResultsStorableDataTable> parsedDataTables;
         private ResultsStorableDataTable foundUrlsTable;
@@ -202,7 +199,7 @@ namespace Engine.MultiThreading.WebScraper
         }
 
         public string BadURLsUniqueId { get { return (string)contextSettings["BadURLsUniqueId"]; } set { contextSettings["BadURLsUniqueId"] = value; } }
-        public string KeywordsForSearchEngines { set { keywordsForSearchEngines = value; contextSettings[Consts.SessionSettingNames.KeywordsForSearchEngines] = value; } }
+        public string KeywordsForSearchEngines { set { contextSettings[Consts.SessionSettingNames.KeywordsForSearchEngines] = value; } }
         public SearchCustomDataCollection CustomDataCollection { get { return searchCustomDataCollection; } }
         public Dictionary<string, string> ParsedDataUniqueIDs { get { return parsedDataUniqueIDs; } }
         public IDispatcherStatusReceiver DispatcherStatusReceiver { set { dispatcherStatusReceiver = value; } }
@@ -248,15 +245,8 @@ namespace Engine.MultiThreading.WebScraper
             LastSavedResultStructure = new SavedResultStructure();
         }
 
-        public WebScraperEngine()
+        public WebScraperEngine() : this(false)
         {
-            contextSettings = new ContextSettings();
-            searchCustomDataCollection = new SearchCustomDataCollection();
-            if (storageController == null)
-            {
-                storageController = new StorageController();
-            }
-            lastCreatedInstance = new WeakReference(this);
         }
 
         /// <summary>
@@ -924,10 +914,7 @@ namespace Engine.MultiThreading.WebScraper
         /// </summary>
         private bool IsMatchFilter(string text, string url, string pattern, bool isExclude)
         {
-            foreach (string keyword in urlKeywordsToPassEmailFilters)
-                if (url.IndexOf(keyword, StringComparison.OrdinalIgnoreCase) >= 0)
-                    return true;
-            return string.IsNullOrEmpty(pattern) || Regex.IsMatch(text, pattern) != isExclude;
+            return EngineUtils.IsContainsAnyStringItemInList(urlKeywordsToPassEmailFilters, url) || string.IsNullOrEmpty(pattern) || Regex.IsMatch(text, pattern) != isExclude;
         }
 
         /// <summary>

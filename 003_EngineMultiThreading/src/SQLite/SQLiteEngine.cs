@@ -115,7 +115,7 @@ namespace Engine.MultiThreading.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Execute(string sql)
         {
-            Execute(new StringBuilder(sql));
+            InnerExecute(sql, false, false, null);
         }
 
         /// <summary>
@@ -124,7 +124,7 @@ namespace Engine.MultiThreading.SQLite
         [MethodImpl(MethodImplOptions.NoInlining)]
         public int Execute(string sql, bool isGetLastInsertedRowId)
         {
-            return Execute(new StringBuilder(sql), isGetLastInsertedRowId);
+            return InnerExecute(sql, false, isGetLastInsertedRowId, null);
         }
 
         /// <summary>

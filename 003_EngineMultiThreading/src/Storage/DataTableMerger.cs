@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Engine.MultiThreading.Common;
 using Engine.MultiThreading.Export;
 using Newtonsoft.Json;
 
@@ -38,7 +39,7 @@ namespace Engine.MultiThreading.Storage
 		{
 			mergedTable = mergedTable ?? originalTable.Clone();
 			var details = detailTables.ToList();
-			var detailColumns = details.Select(d => d.Columns.Cast<DataColumn>().Where(c => c.ColumnName != keyColumnName && c.ColumnName != positionColumnName && !originalTable.Columns.Contains(c.ColumnName)).ToList()).ToList();
+			var detailColumns = details.Select(d => d.FilteredColumns(c => c.ColumnName != keyColumnName && c.ColumnName != positionColumnName && !originalTable.Columns.Contains(c.ColumnName)).ToList()).ToList();
 			foreach (var column in detailColumns.SelectMany(c => c).Where(c => !mergedTable.Columns.Contains(c.ColumnName)))
 			{
 				mergedTable.Columns.Add(column.ColumnName).Caption = column.Caption;

@@ -196,15 +196,13 @@ namespace Engine.MultiThreading.Storage
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void LoadChildsIdAndType(int parentId, string tag, Dictionary<int, string> childsIdAndType)
         {
-            // IS compares like =, and also matches a null tag with untagged children.
-            foreach (DataRow row in StorageProvider.GetTable("SELECT Id, EntityType FROM EntityState WHERE ParentId = ? AND Tag IS ? ORDER BY Id", parentId, tag).Rows)
-            {
-                childsIdAndType[(int)row[0]] = row[1] as string;
-            }
+            // A negative LIMIT is no limit in SQLite.
+            LoadChildsIdAndTypeWithLimit(parentId, tag, -1, childsIdAndType);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void LoadChildsIdAndTypeWithLimit(int parentId, string tag, int limit, Dictionary<int, string> childsIdAndType)
         {
+            // IS compares like =, and also matches a null tag with untagged children.
             foreach (DataRow row in StorageProvider.GetTable("SELECT Id, EntityType FROM EntityState WHERE ParentId = ? AND Tag IS ? ORDER BY Id LIMIT ?", parentId, tag, limit).Rows)
             {
                 childsIdAndType[(int)row[0]] = row[1] as string;
@@ -300,9 +298,10 @@ namespace Engine.MultiThreading.Storage
             DeleteExtendedStorageFiles(sessionId, extendedStoragePath);
             // The session's pages are kept in a subfolder named by its id; an empty setting means
             // no pages were kept.
-            if (!string.IsNullOrEmpty(folderForDownloadedPages) && Directory.Exists(Path.Combine(folderForDownloadedPages, sessionId.ToString())))
+            string pagesFolder = string.IsNullOrEmpty(folderForDownloadedPages) ? null : Path.Combine(folderForDownloadedPages, sessionId.ToString());
+            if (pagesFolder != null && Directory.Exists(pagesFolder))
             {
-                Directory.Delete(Path.Combine(folderForDownloadedPages, sessionId.ToString()), true);
+                Directory.Delete(pagesFolder, true);
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

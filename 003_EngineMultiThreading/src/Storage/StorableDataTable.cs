@@ -14,8 +14,8 @@ namespace Engine.MultiThreading.Storage
     public class StorableDataTable: IDisposable
     {
         /// <summary>
-        /// Serializes file access between AppendRowToEndOfFile and Dispose so streams are not
-        /// closed while a row is being written.
+        /// Serializes file access (appends, reads, removals, export) and Dispose so streams are not
+        /// closed while a row is being written or read.
         /// </summary>
         private object fileLock = new object();
 

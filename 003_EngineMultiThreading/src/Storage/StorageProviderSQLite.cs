@@ -212,7 +212,7 @@ namespace Engine.MultiThreading.Storage
         public override object ConvertDateTimeToSql(DateTime dateTime)
         {
             // SQLite's own text form of a date, which sorts and compares in date order.
-            return dateTime.ToString("yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture);
+            return Common.EngineUtils.DateTimeToProcessingFormat(dateTime);
         }
         /// <summary>
         /// This is a public helper outside the base contract, so it is available only on the SQLite
