@@ -61,9 +61,8 @@ namespace TALBELORPro.Addin.Common
 
             workingDirectory = input.DirectoryName;
 
-            // Example: "data.txt" becomes "data.Result.txt" in the same folder. Replace removes
-            // every match of the extension text, not only the trailing one.
-            OutputFile = Path.Combine(workingDirectory, string.Format("{0}.Result{1}", input.Name.Replace(input.Extension, ""), input.Extension));
+            // Example: "data.txt" becomes "data.Result.txt" in the same folder.
+            OutputFile = Path.Combine(workingDirectory, string.Format("{0}.Result{1}", Path.GetFileNameWithoutExtension(input.Name), input.Extension));
 
             // check if this file can be written
 

@@ -33,6 +33,10 @@ namespace Program.Tests
             addin.ParseInputFile();
             Assert.Equal(Path.Combine(Path.GetDirectoryName(input), "keywords.Result.txt"), addin.OutputFile);
             Assert.True(File.Exists(addin.OutputFile));
+            addin.InputFile = Path.ChangeExtension(input, null);
+            File.WriteAllText(addin.InputFile, "red shoes\n");
+            addin.ParseInputFile();
+            Assert.Equal(addin.InputFile + ".Result", addin.OutputFile);
 
             addin.InputFile = null;
             Assert.Equal("Input file is not set", Assert.Throws<Exception>(() => addin.ParseInputFile()).Message);

@@ -33,14 +33,18 @@ namespace TALBELORPro.Addin.Common.BLL
 
             foreach (var f in dllFiles)
             {
-                // Only the first type assignable to CommonAddin is used; it needs a public
-                // parameterless constructor. If none matches, CreateInstance gets null and throws,
-                // stopping the remaining files.
-                CommonAddin addin = Activator.CreateInstance(
-                            Assembly.LoadFrom(f.FullName)
+                // Only the first concrete type assignable to CommonAddin is used; it needs a public
+                // parameterless constructor. A file with none is skipped.
+                Type addinType = Assembly.LoadFrom(f.FullName)
                                     .GetTypes()
-                                    .Where(t => commonAddinType.IsAssignableFrom(t))
-                                    .FirstOrDefault()) as CommonAddin;
+                                    .Where(t => commonAddinType.IsAssignableFrom(t) && !t.IsAbstract)
+                                    .FirstOrDefault();
+                if (addinType == null)
+                {
+                    continue;
+                }
+
+                CommonAddin addin = Activator.CreateInstance(addinType) as CommonAddin;
 
                 loadedAddins.Add(addin);
             }
