@@ -94,6 +94,7 @@ namespace Engine.MultiThreading.Storage
                     var itemBytesLengthWithDelimiter = BitConverter.ToInt32(rawBitesSingleRowFixedSize, sizeof(Int32) + sizeof(long) * 2 * (i + 1));                    
                     var itemBytesLength = BitConverter.ToInt32(rawBitesSingleRowFixedSize, sizeof(Int32) + sizeof(long) * 2 * (i + 1) + sizeof(Int32) + sizeof(long) + sizeof(long));
 
+                    stream.Seek(currentPosition, SeekOrigin.Begin);
                     currentPosition += itemBytesLengthWithDelimiter;
 
                     var buf = new byte[itemBytesLength];
