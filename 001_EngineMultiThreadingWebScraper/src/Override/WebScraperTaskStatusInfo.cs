@@ -138,6 +138,8 @@ namespace Engine.MultiThreading.WebScraper.Override
             retVal.ResponseError = ResponseError;
             retVal.ResponseTime = ResponseTime;
             retVal.Scripts = Scripts;
+            retVal.StateDescription = StateDescription;
+            retVal.IsSaveCookie = IsSaveCookie;
             retVal.State = State;
             retVal.StatusDescription = StatusDescription;
             retVal.Success = Success;
